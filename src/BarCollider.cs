@@ -62,7 +62,7 @@ public class BarCollider : PropBaseCollider
     {
         for (int i = 0; i < GameController._instance.mapRoot.BaseColliders.Count; i++)
         {
-            if (GameController._instance.mapRoot.BaseColliders[i].colliderType == ColliderType.SquareColllider &&
+            if (GameController._instance.mapRoot.BaseColliders[i].colliderType == ColliderType.Chunk &&
                 GameController._instance.mapRoot.BaseColliders[i].gameObject.activeSelf  &&
                 !GameController._instance.mapRoot.BaseColliders[i].isDestory)
             {

@@ -276,6 +276,7 @@ public class DataManager : MonoBehaviour
             // A new player starts with 100 gems, the first ball and first effect selected, and
             // every counter at zero.
             mGameData.DBPlayerData.Add("CurrentGems", 100);
+            mGameData.CurrentGems = 100;
             mGameData.DBPlayerData.Add("SignInTimer", string.Empty);
             mGameData.DBPlayerData.Add("CurrentSignInTimes", 0);
             mGameData.DBPlayerData.Add("CurrentBallPerfabs", 0);

@@ -143,7 +143,7 @@ public class GameController : MonoBehaviour
         mGameData.panelList.Add(pl.gameObject);
         // Opening the shop ends the battle state except in loop mode, where OnBattle keeps its
         // value.
-        if (mGameData.mGameModel != GameModel.GameModelLoop)
+        if (mGameData.mGameModel != GameModel.C_Battle)
             mGameData.OnBattle = false;
     }
     public void OpenUIAwardTip(int itemNum, Sprite[] ItemSprite, int[] ItemNum)

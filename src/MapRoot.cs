@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using System;
-using boomlagoon.JSON;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Prime31;
 using UnityEngine.Advertisements;
-using GracesGames.Common.Scripts;
 using GracesGames._2DTileMapLevelEditor.Scripts.LevelBuilder;
 
 public class MapRoot : MonoBehaviour
@@ -301,7 +298,7 @@ public class MapRoot : MonoBehaviour
             {
                 PanelManager.instance._UISetting.OnContinueButtonClick();
             }
-            else if (mGameData.panelList[mGameData.panelList.Count - 1].name == "prop")
+            else if (mGameData.panelList[mGameData.panelList.Count - 1].name == "PropInfor")
             {
                 PanelManager.instance.uiBattle.OnPropCloseButtonClick();
             }
@@ -692,6 +689,10 @@ public class MapRoot : MonoBehaviour
                                 PanelManager.instance.uiSettlement.isReborn = false;
                                 PanelManager.instance.uiSettlement.ShowFailPlane();
                             }
+                        }
+                        else if (mGameData.mGameModel == GameModel.C_Battle)
+                        {
+                            GameController._instance.OpenUILoopResult();
                         }
                     }
                 }
@@ -1173,12 +1174,8 @@ public class MapRoot : MonoBehaviour
             }
         }
         // j stays 0 when no pair qualifies. Rows above 11 are off-screen, so nothing is cleared
-        // there and no gems are charged.
+        // there.
         if (j > 11) return;
-
-        // The 200-gem cost is charged after the row check but with no balance check here; the
-        // caller must make sure the player can afford it.
-        mGameData.CurrentGems -= 200;
 
         for (int i = 0; i < _baseColliders.Count; i++)
         {

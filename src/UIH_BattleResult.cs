@@ -56,8 +56,8 @@ public class UIH_BattleResult : BaseView
     {
         // The flag is cleared right before it is tested, so both ad branches below always run on a
         // click.
-        this.mGameData.isPlayVedio = false;
-        if (this.mGameData.isPlayVedio == false)
+        mGameData.isPlayVedio = false;
+        if (mGameData.isPlayVedio == false)
         {
             // A finished extra ad sets the multiplier to 2 and reapplies the reward; a failure
             // leaves it at 1.
@@ -72,7 +72,7 @@ public class UIH_BattleResult : BaseView
                 vedioImage.material.EnableKeyword("IMAGE_GREY_ON");
             }, ()=> {AwardCount = 1; }, 14);
         }
-        if (this.mGameData.isPlayVedio == false)
+        if (mGameData.isPlayVedio == false)
         {
             UnityAdsAndAdmob._ins.ShowRewardVedio(((state) =>
             {
@@ -229,7 +229,7 @@ public class UIH_BattleResult : BaseView
     /// </summary>
     private void JudgeGiftTypeByScore()
     {
-        if (this.mGameData.isAward == false)
+        if (mGameData.isAward == false)
         {
             // The double-reward button is only enabled while an ad is available; otherwise it
             // stays grey, with the loading image shown.

@@ -631,7 +631,7 @@ public class UISettlement : BaseView {
         {
             BaseCollider collider = GameController._instance.mapRoot.BaseColliders[i];
             collider.isDestory = false;
-            if (collider.colliderType == ColliderType.ChunkCollider)
+            if (collider.colliderType == ColliderType.Chunk)
             {
                 ChunkCollider chunkCollider = collider as ChunkCollider;
 

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BaseView : MonoBehaviour
+{
+    public virtual void OnEnter()
+    {
+    }
+
+    public virtual void OnExit()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+public enum ColliderSquareType
+{
+    Normal,
+    Switch,
+    fixation,
+    TextFixation,
+    switchFixation,
+    Boom
+}

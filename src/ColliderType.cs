@@ -1,0 +1,5 @@
+public enum ColliderType
+{
+    Chunk,
+    Prop
+}

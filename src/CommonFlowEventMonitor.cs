@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CommonWorkFlow
+{
+    public class CommonFlowEventMonitor : MonoBehaviour
+    {
+    }
+}

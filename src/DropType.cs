@@ -1,0 +1,4 @@
+public static class DropType
+{
+    public const int AWARD_BALL = 1;
+}

@@ -1,0 +1,7 @@
+public enum GameModel
+{
+    UILevel,
+    LevelBattle,
+    H_Battle,
+    C_Battle
+}

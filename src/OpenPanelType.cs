@@ -1,0 +1,8 @@
+namespace CProj
+{
+    public enum OpenPanelType
+    {
+        Open_Mul,
+        Open_NotDisable
+    }
+}

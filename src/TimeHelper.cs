@@ -1,0 +1,7 @@
+namespace CommonWorkFlow
+{
+    public class TimeHelper
+    {
+        public const int GameIndex = 60;
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Collider2D and its kinds (Unity engine): shapes only; collisions come from Host.Collide/Trigger.
+namespace UnityEngine
+{
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        public override Bounds bounds => new Bounds(transform.position, Vector3.one * (2 * radius));
+    }
+
+    public class CompositeCollider2D : Collider2D
+    {
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the example's scene on a fresh PlayerPrefs file and runs the example's player commands.
+public class Play
+{
+    public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+    public readonly StringWriter Screen = new StringWriter();
+    public readonly Player Player;
+
+    public Play()
+    {
+        Player = new Player(Screen);
+        Boot();
+    }
+
+    public void Boot()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Prefs);
+        Scene.Boot();
+        Run("wait 1");
+    }
+
+    public string Run(params string[] lines)
+    {
+        Screen.GetStringBuilder().Clear();
+        foreach (string line in lines)
+        {
+            Player.Execute(line);
+        }
+        return Screen.ToString();
+    }
+}
