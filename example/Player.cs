@@ -79,7 +79,10 @@ public class Player
         string[] parts = path.Split('/');
         for (int i = 0; i < parts.Length; i++)
         {
-            found = (i == 0 ? found : found.SelectMany(Children)).Where(t => t.name == parts[i]).ToList();
+            // A part "#k" is the k-th child, for siblings that share a name.
+            string part = parts[i];
+            found = i == 0 ? found.Where(t => t.name == part).ToList()
+                : found.SelectMany(t => Children(t).Where((c, k) => c.name == part || part == "#" + k)).ToList();
         }
         Transform hit = found.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
         return hit == null ? null : hit.gameObject;
@@ -124,6 +127,9 @@ public class Player
             Vector2 at = ball.transform.position;
             Vector2 d = at - (Vector2)go.transform.position;
             Vector2 normal = Mathf.Abs(d.x) > Mathf.Abs(d.y) ? new Vector2(Mathf.Sign(d.x), 0) : new Vector2(0, Mathf.Sign(d.y));
+            // Nothing moves a ball in flight, so it is first brought to the collider along the normal, where physics would meet it.
+            at = normal.x != 0 ? new Vector2(go.transform.position.x, at.y) : new Vector2(at.x, go.transform.position.y);
+            ball.transform.position = at;
             Host.Collide(ball.gameObject, collider, at, normal);
         }
     }

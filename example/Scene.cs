@@ -43,6 +43,8 @@ public static class Scene
         MapRoot mapRoot = map.AddComponent<MapRoot>();
         controller.mapRoot = mapRoot;
         ShootGun shootGun = Child(map, "ShootGun").AddComponent<ShootGun>();
+        // The gun sits mid-board on the floor line where the balls gather (the board's cells span x 0..5).
+        shootGun.transform.localPosition = new Vector3(2.5f, 0.75f, 0);
         shootGun.BallPerfabs = Resources.Load<GameObject>("Prefab/Ball");
         shootGun.spriteBallSkin = new Sprite[17];
         for (int i = 0; i < shootGun.spriteBallSkin.Length; i++)

@@ -63,41 +63,9 @@ public class UILevelItem : MonoBehaviour
     private void OnItemClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");
-        mGameData.currentLevel = _LevelID;
-        GameController._instance.mapRoot.CountReborn = 1;
-        GameController._instance.mapRoot._IsDie = false;
-
-        PanelManager.instance.uiBattle.ShowBallCount(mGameData.dropPoint, GameController._instance.mapRoot.shootGun.ballNum, true);
-        GameController._instance.OpenUIBattle();
-        PanelManager.instance.uiBattle.ReStarScroll();
-        mGameData.gainScore = 0;
-        mGameData.CurrentScore = 0;
-        mGameData.successStars = 0;
-
-        string str = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + mGameData.currentLevel);
-        GameController._instance.mapRoot.NextLevel();
-        GameController._instance.mapRoot.DesPreview();
-        string battleTreasureStr = GameController._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
-        SimpleJson.JsonObject jsonObject = SimpleJson.SimpleJson.DeserializeObject(battleTreasureStr) as SimpleJson.JsonObject;
-        mGameData.oneStar = int.Parse(jsonObject.GetString("OneStart"));
-        mGameData.twoStar = int.Parse(jsonObject.GetString("TwoStart"));
-        mGameData.threeStar = int.Parse(jsonObject.GetString("ThreeStart"));
-        if (jsonObject.GetString("BallNumb").Equals(string.Empty))
-        {
-            mGameData.initballNum = 60;
-        }
-        else
-        {
-            mGameData.initballNum = int.Parse(jsonObject.GetString("BallNumb"));
-        }
-
-        GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(str);
-
-        PanelManager.instance.uiBattle.ShowPreview();
+        mGameData.currentLevel = _LevelID - 1;
+        PanelManager.instance.uiSettlement.EnterNextLevel();
+        mGameData.mGameModel = GameModel.LevelBattle;
         GameController._instance.mapRoot.shootGun.InitBallList(mGameData.initballNum);
-        GameController._instance.mapRoot.OnBattle();
-        GameController._instance.mapRoot.ShowDiamond();
-        PanelManager.instance.uiBattle.ReSetScore();
-        Umeng.GA.StartLevel("Level-" + mGameData.currentLevel.ToString());
     }
 }

@@ -589,7 +589,7 @@ public class UIMain : BaseView
         SoundManager.Instance.PlaySoundAudio("Click");
         // CurrentSignInTimes is read before it is advanced below, so cases 0 to 6 pick the reward
         // for the day being claimed now.
-        switch (mGameData.CurrentSignInTimes)
+        switch (mGameData.CurrentSignInTimes % 7)
         {
             case 0:
                 mGameData.CurrentGems += 50;
@@ -688,6 +688,7 @@ public class UIMain : BaseView
             else
             {
                 isCanAward = true;
+                mGameData.isSign = false;
             }
         }
         else
@@ -752,9 +753,9 @@ public class UIMain : BaseView
             {
                 awardImage.gameObject.SetActive(true);
                 // While a claim is open, the image shows the upcoming reward (index
-                // CurrentSignInTimes). After claiming it shows the one just taken (index
+                // CurrentSignInTimes % 7). After claiming it shows the one just taken (index
                 // CurrentSignInTimes - 1).
-                awardImage.sprite = awardSprite[mGameData.CurrentSignInTimes];
+                awardImage.sprite = awardSprite[mGameData.CurrentSignInTimes % 7];
             }
             else
             {
@@ -867,7 +868,7 @@ public class UIMain : BaseView
 
     private void CheckVedio(int temp, int index)
     {
-        switch (temp)
+        switch (temp % 7)
         {
             case 0:
                 mGameData.CurrentGems += 50 * index;

@@ -377,7 +377,7 @@ public class UISettlement : BaseView {
     /// Next level. Scores and stars are cleared, currentLevel is incremented, and the new level's
     /// data and star thresholds are loaded.
     /// </summary>
-    private void EnterNextLevel()
+    public void EnterNextLevel()
     {
         UnityAdsAndAdmob.GameAnalyticsRememberFor9("Gaming_LevelFinsh", "Click_Next");
         UnityAdsAndAdmob._ins.ShowExtraInterstitial(5, 6);

@@ -20,6 +20,7 @@ public class Play
     public void Boot()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Prefs);
+        UnityEngine.Random.InitState(1);
         Scene.Boot();
         Run("wait 1");
     }
