@@ -56,10 +56,6 @@ public class UILevelItem : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Starts this level as UISettlement.EnterNextLevel starts the next one. Lock makes the button
-    /// not interactable, so a locked item ignores the click.
-    /// </summary>
     private void OnItemClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");

@@ -10,7 +10,6 @@ public class UILevelSelect : MonoBehaviour
     void Awake()
     {
         Transform content = transform.Find("Scroll View/Viewport/Content");
-        // One page per five levels, in row order, so the pages fill _AllLevelItems in level order.
         for (int i = 0; i * 5 < GameController._instance.mapRoot.levelBuilder.levelCount.Length; i++)
         {
             UILevelHorizontal page = Instantiate(_LevelHorizontal, content);

@@ -126,6 +126,7 @@ public class BattleTests
         Assert.True(Active(p, "Canvas/UISettlement/Reborn"));
         p.Run("click Canvas/UISettlement/Reborn/BG/ContinueButton", "wait 1");
         Assert.False(Active(p, "Canvas/UISettlement"));
+        Assert.Equal(0, GameController._instance.mapRoot.CountReborn);
         Assert.True(mGameData.OnBattle);
         Assert.True(Blocks.All(b => b.isDestory == (b.Pos_y < 3)));
         p.Run("press 2 5", "release", "wait 0.2");

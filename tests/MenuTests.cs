@@ -12,7 +12,7 @@ public class MenuTests
     static GameObject Find(Play p, string path) => p.Player.Find(path);
 
     [Fact]
-    public void StartShowsLevelPagesWithOnlyLevelOneOpen()
+    public void StartShowsGemsStarsAndLevelPagesWithOnlyLevelOneOpen()
     {
         Play p = new Play();
         UILevelSelect select = PanelManager.instance.uiMain._LevelSelectPanel;
@@ -21,7 +21,11 @@ public class MenuTests
         Assert.True(Find(p, Items + "Level1").GetComponent<Button>().interactable);
         Assert.False(Find(p, Items + "Level2").GetComponent<Button>().interactable);
         Assert.True(Find(p, Items + "Level2/Lock").activeSelf);
-        Assert.Contains(Items + "Level1/Text: 1", p.Run("show Canvas/UIMain"));
+        string screen = p.Run("show Canvas/UIMain");
+        Assert.Contains(Items + "Level1/Text: 1", screen);
+        Assert.Contains("Canvas/UIMain/TopPlane/BG/Used/Text: 100", screen);
+        Assert.Contains("Canvas/UIMain/TopPlane/BG/TotalStar/Text: 0", screen);
+        Assert.Contains("BottonPlane/BG1/Shop/Text: Shop", screen);
     }
 
     [Fact]

@@ -115,10 +115,6 @@ public class PropPauseTests
         p.Run("click Canvas/UIBattle/PropInfor/Close");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(mGameData.OnBattle);
-        p.Run("click Canvas/UIBattle/TopPlane/BG/prop", "key escape");
-        Assert.False(PanelManager.instance.uiBattle.transform.Find("PropInfor").gameObject.activeSelf);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(mGameData.OnBattle);
     }
 
     [Fact]

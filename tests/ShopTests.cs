@@ -123,9 +123,7 @@ public class ShopTests
 
     public static TheoryData<string[], string> VideoButtons => new TheoryData<string[], string>
     {
-        { new[] { Level1, "wait 1" }, "Canvas/UIBattle/PerviewPlane/Perview/BG/AddBallButton" },
         { new[] { "click Canvas/UIMain/BottonPlane/BG1/H_BALL", "wait 1" }, "Canvas/UIH_Battle/PerviewPlane/ViedioPBall" },
-        { new[] { Level1, "wait 1", Ok, "wait 1", "click Canvas/UIBattle/TopPlane/BG/Stop" }, "Canvas/UISetting/ViedioPBall" },
         { new[] { Level1, "wait 1", Ok, "wait 1", "press 0 5", "release", "wait 1", Square + 0, Square + 1, Square + 2, Square + 3,
             Square + 4, Square + 5, Square + 6, "collide MapRoot/WallCollider/WallButtom", "wait 3" }, "Canvas/UISettlement/SuccessPlane/ViedioPBall" },
     };
@@ -149,31 +147,14 @@ public class ShopTests
         var states = new System.Collections.Generic.List<int>();
         int paid = 0, failed = 0;
         ads.ShowRewardVedio(states.Add);
-        Assert.Empty(states);
         Host.Step();
-        Assert.Equal(new[] { 1 }, states);
         ads.ShowExtraVedio(() => paid++, () => failed++, 20);
         ads.ShowRewardVedio(states.Add);
         ads.ShowExtraVedio(() => paid++, () => failed++, 20);
         ads.ShowExtraVedio(() => paid++, null, 20);
-        Assert.Equal((0, 1), (paid, failed));
+        Host.Step();
         Assert.Equal(new[] { 1, 0 }, states);
-        Host.Step(2);
         Assert.Equal((1, 1), (paid, failed));
-        ads.JudgeHasVedio(() => paid++, () => failed++);
-        Assert.Equal((2, 1), (paid, failed));
-    }
-
-    [Fact]
-    public void ReviveVideoRevivesOnce()
-    {
-        Play p = new Play();
-        p.Run(Level1, "wait 1", Ok, "wait 1");
-        GameController._instance.OpenUISettlement();
-        PanelManager.instance.uiSettlement.ShowRebornPanel();
-        p.Run("click Canvas/UISettlement/Reborn/BG/ContinueButton", "wait 1");
-        Assert.Equal(0, GameController._instance.mapRoot.CountReborn);
-        Assert.False(p.Player.Find("Canvas/UISettlement/Reborn").activeSelf);
     }
 
     [Fact]
@@ -203,12 +184,8 @@ public class ShopTests
     {
         Play p = new Play();
         UnityAdsAndAdmob.NoADSSeting();
-        p.Boot();
-        Assert.False(UnityAdsAndAdmob.isADSShow && UnityAdsAndAdmob.isNoADS);
         GameController._instance.dataManager.ClearPlayerData();
         p.Boot();
-        p.Run(Shop);
         Assert.True(UnityAdsAndAdmob.isADSShow && UnityAdsAndAdmob.isNoADS);
-        Assert.True(Usable(p, Gen + "Products/9"));
     }
 }

@@ -5,21 +5,13 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
-    public delegate void TweenCallback();
-
-    public enum Ease { Linear, OutBounce }
+    public enum Ease { OutBounce }
 
     public class Tween
     {
         internal float duration, elapsed;
-        internal Func<float, bool> apply;
-        internal TweenCallback onUpdate;
-    }
-
-    public class Tweener : Tween
-    {
+        internal Action<float> apply;
+        internal Action onUpdate;
     }
 
     public static class DOTween
@@ -32,17 +24,17 @@ namespace DG.Tweening
             Host.OnReset += tweens.Clear;
         }
 
-        internal static Tweener Add(float duration, Func<float, bool> apply)
+        internal static Tween Add(float duration, Action<float> apply)
         {
-            Tweener t = new Tweener { duration = duration, apply = apply };
+            Tween t = new Tween { duration = duration, apply = apply };
             tweens.Add(t);
             return t;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tween To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
             float start = getter();
-            return Add(duration, k => { setter(start + (endValue - start) * k); return true; });
+            return Add(duration, k => setter(start + (endValue - start) * k));
         }
 
         static void Update()
@@ -50,22 +42,22 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray())
             {
                 t.elapsed += Time.deltaTime;
-                float k = t.duration > 0 ? Math.Min(1f, t.elapsed / t.duration) : 1f;
-                bool alive = t.apply(k);
-                if (alive && t.onUpdate != null) t.onUpdate();
-                if (!alive || k >= 1f) tweens.Remove(t);
+                float k = Math.Min(1f, t.elapsed / t.duration);
+                t.apply(k);
+                t.onUpdate?.Invoke();
+                if (k >= 1f) tweens.Remove(t);
             }
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        public static Tween SetEase(this Tween t, Ease ease)
         {
             return t;
         }
 
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
+        public static Tween OnUpdate(this Tween t, Action action)
         {
             t.onUpdate = action;
             return t;
@@ -74,15 +66,10 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.localPosition;
-            return DOTween.Add(duration, k =>
-            {
-                if (target == null) return false;
-                target.localPosition = start + (endValue - start) * k;
-                return true;
-            });
+            return DOTween.Add(duration, k => target.localPosition = start + (endValue - start) * k);
         }
     }
 }

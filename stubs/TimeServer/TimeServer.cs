@@ -12,15 +12,14 @@ namespace TimeServer
     {
         TcpListener listener;
 
-        public int Port { get; private set; }
-        public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
+        public string Url { get; private set; }
         public TimeSpan Offset { get; set; }
 
         public void Start(int port)
         {
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
             TcpListener l = listener;
             Task.Run(async () =>
             {
@@ -52,11 +51,8 @@ namespace TimeServer
                 {
                     request.Append(Encoding.ASCII.GetString(buf, 0, n));
                 }
-                DateTime now = DateTime.UtcNow + Offset;
-                string body = now.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
-                string head = "HTTP/1.1 200 OK\r\nDate: " + now.ToString("r", CultureInfo.InvariantCulture)
-                    + "\r\nContent-Type: text/plain\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
-                byte[] bytes = Encoding.ASCII.GetBytes(head + body);
+                byte[] bytes = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + (DateTime.UtcNow + Offset).ToString("r", CultureInfo.InvariantCulture)
+                    + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
                 s.Write(bytes, 0, bytes.Length);
             }
         }

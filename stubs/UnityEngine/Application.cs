@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static void Quit() => Host.Quit();

@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
@@ -12,7 +11,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Method)]
     public sealed class ContextMenu : Attribute
     {
         public ContextMenu(string itemName)

@@ -1,14 +1,12 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): plays nothing; counts the plays asked while enabled. Clips have no length, so isPlaying is always false.
+// Stand-in for UnityEngine.AudioSource (Unity engine): keeps its clip and plays nothing; clips have no length, so isPlaying is always false.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public int playCount { get; private set; }
         public bool isPlaying => false;
         public void Play()
         {
-            if (isActiveAndEnabled) playCount++;
         }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider2D : Collider2D
@@ -14,7 +13,7 @@ namespace UnityEngine
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-        public override Bounds bounds => new Bounds(transform.position, Vector3.one * (2 * radius));
+        public Bounds bounds => new Bounds { extents = Vector3.one * radius };
     }
 
     public class CompositeCollider2D : Collider2D

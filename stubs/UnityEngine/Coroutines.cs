@@ -1,16 +1,11 @@
-// Stand-in for Unity's coroutine types (Unity engine): Coroutine, YieldInstruction, WaitForSeconds (scaled time), WaitForEndOfFrame, AsyncOperation.
+// Stand-in for Unity's coroutine types (Unity engine): Coroutine, WaitForSeconds (scaled time), WaitForEndOfFrame, AsyncOperation.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
+    public sealed class Coroutine
     {
-    }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal object wait;
         internal int frame;
@@ -18,7 +13,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -28,12 +23,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        public virtual bool isDone => true;
     }
 }

@@ -10,10 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool asset, selfActive = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, null)
         {
         }
@@ -47,7 +43,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return transform;
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             components.Add(c);

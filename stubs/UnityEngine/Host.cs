@@ -76,7 +76,7 @@ namespace UnityEngine
             if (!o.asset) objects.Add(o);
         }
 
-        static MonoBehaviour[] Scripts() => objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray()).ToArray();
+        static MonoBehaviour[] Scripts() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
 
         static void Frame()
         {
@@ -198,8 +198,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             Advance(co);
             if (!co.done) coroutines.Add(co);
             return co;
@@ -207,33 +206,19 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (co.stack.Count > 0)
+            try
             {
-                var top = co.stack.Peek();
-                bool more;
-                try
+                if (co.routine.MoveNext())
                 {
-                    more = top.MoveNext();
+                    co.wait = co.routine.Current;
+                    co.frame = Time.frameCount;
+                    co.until = now + ((co.wait as WaitForSeconds)?.seconds ?? 0) - 1e-6;
+                    return;
                 }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                    break;
-                }
-                if (!more)
-                {
-                    co.stack.Pop();
-                    continue;
-                }
-                if (top.Current is IEnumerator nested)
-                {
-                    co.stack.Push(nested);
-                    continue;
-                }
-                co.wait = top.Current;
-                co.frame = Time.frameCount;
-                co.until = now + ((top.Current as WaitForSeconds)?.seconds ?? 0) - 1e-6;
-                return;
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
             }
             co.done = true;
         }
@@ -248,8 +233,7 @@ namespace UnityEngine
                     co.done = true;
                     continue;
                 }
-                bool ready = co.wait is WaitForEndOfFrame ? endOfFrame
-                    : !endOfFrame && co.frame < Time.frameCount && (co.wait is AsyncOperation op ? op.isDone : co.wait is Coroutine c ? c.done : now >= co.until);
+                bool ready = co.wait is WaitForEndOfFrame ? endOfFrame : !endOfFrame && co.frame < Time.frameCount && now >= co.until;
                 if (ready) Advance(co);
             }
             coroutines.RemoveAll(c => c.done);

@@ -5,11 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Input
@@ -22,7 +18,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
         internal static void Set(Vector3 position, bool press)

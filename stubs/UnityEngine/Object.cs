@@ -21,7 +21,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object exists) => exists != null;
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
@@ -43,14 +42,7 @@ namespace UnityEngine
 
         static T Clone<T>(T original, Transform parent, Vector3 position, Quaternion rotation, bool placed) where T : Object
         {
-            GameObject source = (original as GameObject) ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                foreach (var f in AllFields(original.GetType())) f.SetValue(copy, CopyValue(f.GetValue(original), null));
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
+            GameObject source = (original as GameObject) ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             Host.hold++;
             GameObject root;
@@ -125,7 +117,7 @@ namespace UnityEngine
                 case Delegate _:
                     return v;
                 case Object o:
-                    return map != null && map.TryGetValue(o, out var m) ? m : o;
+                    return map.TryGetValue(o, out var m) ? m : o;
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map), i);

@@ -20,7 +20,7 @@ namespace UnityEngine
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;
-            float h = angle * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
+            float h = (float)(angle * Math.PI / 360), s = (float)Math.Sin(h);
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
         }
 
@@ -85,10 +85,8 @@ namespace UnityEngine
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             Vector3 u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = 2 * Vector3.Cross(u, v);
-            return v + q.w * t + Vector3.Cross(u, t);
+            Vector3 t = Vector3.Cross(u, v) * 2;
+            return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 }

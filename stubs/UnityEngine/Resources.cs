@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,7 +22,6 @@ namespace UnityEngine
         internal static void Clear() => cache.Clear();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
         public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
@@ -48,8 +46,7 @@ namespace UnityEngine
         static Object[] LoadAll(string path, Type type)
         {
             string folder = Key(path) + "/";
-            return Files().Keys.Where(k => k.StartsWith(folder) && k.IndexOf('/', folder.Length) < 0)
-                .Select(k => Load(k, type)).Where(o => !(o is null)).ToArray();
+            return Files().Keys.Where(k => k.StartsWith(folder) && k.IndexOf('/', folder.Length) < 0).Select(k => Load(k, type)).ToArray();
         }
 
         static Object Load(string path, Type type)
@@ -62,17 +59,14 @@ namespace UnityEngine
             string prefab = found.FirstOrDefault(f => f.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase));
             string text = found.FirstOrDefault(f => f.EndsWith(".json", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".txt", StringComparison.OrdinalIgnoreCase));
             Object result;
-            bool scene = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-            if (scene || type == typeof(Object) && prefab != null)
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object) && prefab != null)
             {
-                var root = prefab == null ? Blank(name) : cache.TryGetValue((key, typeof(GameObject)), out var g) ? (GameObject)g : BuildPrefab(prefab, Path.GetFileNameWithoutExtension(prefab));
+                var root = cache.TryGetValue((key, typeof(GameObject)), out var g) ? (GameObject)g : BuildPrefab(prefab, name);
                 cache[(key, typeof(GameObject))] = root;
                 result = type == typeof(GameObject) || type == typeof(Object) ? root : root.GetOrAdd(type);
             }
-            else if (type.IsAssignableFrom(typeof(TextAsset)) && (text != null || type == typeof(TextAsset)))
+            else if (type == typeof(TextAsset) || type == typeof(Object) && text != null)
                 result = new TextAsset { name = name, text = text == null ? null : File.ReadAllText(text) };
-            else if (type.IsAbstract)
-                result = null;
             else
             {
                 result = (Object)Activator.CreateInstance(type, true);
@@ -81,27 +75,14 @@ namespace UnityEngine
             return cache[(key, type)] = result;
         }
 
-        static GameObject Blank(string name)
-        {
-            Host.building++;
-            try
-            {
-                return new GameObject(name);
-            }
-            finally
-            {
-                Host.building--;
-            }
-        }
-
-        // Prefab file: "<path|.> [<Component>|GameObject [field=value ...]]" a line; see the team contract.
+        // Prefab file (none: a blank object): "<path|.> [<Component>|GameObject [field=value ...]]" a line; see the team contract.
         static GameObject BuildPrefab(string file, string name)
         {
             Host.building++;
             try
             {
                 var root = new GameObject(name);
-                foreach (var raw in File.ReadAllLines(file))
+                foreach (var raw in file == null ? new string[0] : File.ReadAllLines(file))
                 {
                     string line = raw.Trim();
                     if (line.Length == 0 || line.StartsWith("#")) continue;
@@ -124,10 +105,6 @@ namespace UnityEngine
                     foreach (var c in next) Placeholders.Fill(c);
                 return root;
             }
-            catch (Exception e) when (!e.Message.StartsWith("prefab "))
-            {
-                throw new InvalidDataException($"prefab {file}: {e.Message}", e);
-            }
             finally
             {
                 Host.building--;
@@ -146,50 +123,20 @@ namespace UnityEngine
             }
         }
 
+        // Component types by simple name, from the Game and Stubs assemblies.
         static Type ComponentType(string name)
         {
-            if (types.TryGetValue(name, out var t)) return t;
-            t = Search(name);
-            if (t == null)
-            {
-                try
-                {
-                    Assembly.Load("Game");
-                }
-                catch (IOException)
-                {
-                }
-                t = Search(name) ?? throw new InvalidDataException("no component type " + name);
-            }
-            return types[name] = t;
+            if (!types.TryGetValue(name, out var t))
+                types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "Game").Append(typeof(Object).Assembly)
+                    .SelectMany(a => a.GetTypes()).FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract)
+                    ?? throw new InvalidDataException("no component type " + name);
+            return t;
         }
-
-        static Type Search(string name) => AppDomain.CurrentDomain.GetAssemblies()
-            .Where(a => !a.IsDynamic && !a.FullName.StartsWith("System") && !a.FullName.StartsWith("Microsoft"))
-            .SelectMany(a =>
-            {
-                try
-                {
-                    return a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    return e.Types.Where(x => x != null).ToArray();
-                }
-            })
-            .FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
 
         static void SetMember(GameObject root, Component c, string name, string value)
         {
-            var f = Object.AllFields(c.GetType()).FirstOrDefault(x => x.Name == name);
-            if (f != null)
-            {
-                f.SetValue(c, Parse(root, c, f.FieldType, name, value));
-                return;
-            }
-            var p = c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? throw new InvalidDataException($"no member {name} on {c.GetType().Name}");
-            p.SetValue(c, Parse(root, c, p.PropertyType, name, value));
+            var f = Object.AllFields(c.GetType()).FirstOrDefault(x => x.Name == name) ?? throw new InvalidDataException($"no field {name} on {c.GetType().Name}");
+            f.SetValue(c, Parse(root, c, f.FieldType, name, value));
         }
 
         static object Parse(GameObject root, Component c, Type type, string name, string value)
@@ -206,7 +153,6 @@ namespace UnityEngine
                 var go = root.transform.Find(value).gameObject;
                 return type == typeof(GameObject) ? go : go.GetOrAdd(type);
             }
-            if (typeof(Object).IsAssignableFrom(type)) return Load(value, type);
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(string)) return Unescape(value);
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; internal set; } = 1 / 60f;
         public static float smoothDeltaTime => deltaTime;
-        public static float time => (float)Host.now;
         public static int frameCount { get; internal set; }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> calls;
         List<UnityAction> Calls => calls ?? (calls = new List<UnityAction>());
         public void AddListener(UnityAction call) => Calls.Add(call);
-        public void RemoveListener(UnityAction call) => Calls.Remove(call);
         public void RemoveAllListeners() => Calls.Clear();
         public void Invoke()
         {
@@ -23,13 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0>
     {
         [NonSerialized] List<UnityAction<T0>> calls;
-        List<UnityAction<T0>> Calls => calls ?? (calls = new List<UnityAction<T0>>());
-        public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
-        public void RemoveAllListeners() => Calls.Clear();
-        public void Invoke(T0 arg0)
-        {
-            foreach (var call in Calls.ToArray()) call(arg0);
-        }
+        public void AddListener(UnityAction<T0> call) => (calls ?? (calls = new List<UnityAction<T0>>())).Add(call);
     }
 }
