@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +27,15 @@ public class MenuTests
         Assert.Contains("Canvas/UIMain/TopPlane/BG/Used/Text: 100", screen);
         Assert.Contains("Canvas/UIMain/TopPlane/BG/TotalStar/Text: 0", screen);
         Assert.Contains("BottonPlane/BG1/Shop/Text: Shop", screen);
+    }
+
+    [Fact]
+    public void EmptyPrefsFileStartsAsANewPlayer()
+    {
+        Play p = new Play();
+        File.WriteAllText(p.Prefs, "");
+        p.Boot();
+        Assert.Contains("Canvas/UIMain/TopPlane/BG/Used/Text: 100", p.Run("show Canvas/UIMain/TopPlane"));
     }
 
     [Fact]

@@ -25,6 +25,16 @@ public class Play
         Run("wait 1");
     }
 
+    // What the game prints (Debug.Log, Debug.LogError) while run() runs.
+    public static string Log(Action run)
+    {
+        TextWriter was = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { run(); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
     public string Run(params string[] lines)
     {
         Screen.GetStringBuilder().Clear();

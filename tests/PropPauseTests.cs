@@ -26,7 +26,11 @@ public class PropPauseTests
     {
         Play p = Start();
         mGameData.DBPropNums["0"] = 1;
-        string screen = p.Run("click " + Props + "Earthquake", "wait 1", "show " + Props + "Earthquake");
+        string screen = null;
+        Assert.DoesNotContain("Error: System.", Play.Log(() => screen = p.Run("click " + Props + "Earthquake", "wait 1", "show " + Props + "Earthquake")));
+        Animator[] bursts = GameObject.Find("BoomEffect").GetComponentsInChildren<Animator>(true);
+        Assert.NotEmpty(bursts);
+        Assert.All(bursts, a => Assert.Contains("0", a.asked));
         Assert.Empty(Rows);
         Assert.Equal(10, mGameData.CurrentScore);
         Assert.Contains("Earthquake/Count: 200", screen);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -13,15 +12,6 @@ public class ShopTests
     const string Level1 = "click Canvas/UIMain/CenterContent/Scroll View/Viewport/Content/UILevelHorizontal(Clone)/Level1";
     const string Setting = "click Canvas/UIMain/TopPlane/BG/Setting", Ok = "click Canvas/UIBattle/PerviewPlane/Perview/BG/Button";
     const string Square = "collide MapRoot/LevelBuilder/TileLevelParent/oooo/layerParent/#";
-
-    static string Log(Action run)
-    {
-        TextWriter was = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { run(); } finally { Console.SetOut(was); }
-        return log.ToString();
-    }
 
     static bool Usable(Play p, string path) => p.Player.Find(path).GetComponent<Button>().interactable;
 
@@ -92,7 +82,7 @@ public class ShopTests
     public void RemoveAdsIsOwnedOnlyWhenPaidAndARestartKeepsIt()
     {
         Play p = null;
-        Assert.Contains("Ads: banner", Log(() => p = new Play()));
+        Assert.Contains("Ads: banner", Play.Log(() => p = new Play()));
         p.Run(Shop, "click " + Gen + "Products/9", Close, Setting, "click Canvas/UIMain/SettingPlane/NOADSButton");
         Assert.True(UnityAdsAndAdmob.isADSShow && UnityAdsAndAdmob.isNoADS);
         Assert.True(Usable(p, "Canvas/UIMain/SettingPlane/NOADSButton"));
@@ -100,7 +90,7 @@ public class ShopTests
         p.Run("click Canvas/UIMain/SettingPlane/NOADSButton");
         Assert.False(Usable(p, "Canvas/UIMain/SettingPlane/NOADSButton"));
         Assert.False(Usable(p, "Canvas/UIMain/SignInPlane/NOADSButton"));
-        string log = Log(() => { p.Boot(); p.Run(Shop, Close, Level1, "wait 1"); });
+        string log = Play.Log(() => { p.Boot(); p.Run(Shop, Close, Level1, "wait 1"); });
         Assert.DoesNotContain("Ads: banner banner", log);
         Assert.DoesNotContain("Ads: interstitial", log);
         Assert.False(Usable(p, Gen + "Products/9"));
@@ -162,11 +152,11 @@ public class ShopTests
     {
         new Play();
         UnityAdsAndAdmob ads = UnityAdsAndAdmob._ins;
-        string log = Log(() => { ads.ShowExtraInterstitial(10, 6); UnityAdsAndAdmob.ShowInterstitial(); Host.Step(); UnityAdsAndAdmob.ShowCommon(); });
+        string log = Play.Log(() => { ads.ShowExtraInterstitial(10, 6); UnityAdsAndAdmob.ShowInterstitial(); Host.Step(); UnityAdsAndAdmob.ShowCommon(); });
         Assert.Equal(new[] { "Ads: interstitial 6", "Ads: interstitial video" }, log.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
         UnityAdsAndAdmob.NoADSSeting();
         int paid = 0;
-        log = Log(() =>
+        log = Play.Log(() =>
         {
             Host.Step();
             ads.ShowExtraInterstitial(10, 6); UnityAdsAndAdmob.ShowInterstitial(); UnityAdsAndAdmob.ShowCommon();

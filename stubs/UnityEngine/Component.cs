@@ -27,7 +27,7 @@ namespace UnityEngine
             {
                 if (on == value) return;
                 on = value;
-                if (this is MonoBehaviour) Host.Refresh(go, false);
+                Host.Refresh(this);
             }
         }
 

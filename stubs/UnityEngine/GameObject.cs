@@ -46,7 +46,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             components.Add(c);
-            Host.Refresh(this, false);
+            Host.Refresh(c);
             return c;
         }
 

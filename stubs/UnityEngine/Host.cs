@@ -117,24 +117,28 @@ namespace UnityEngine
         internal static void Refresh(GameObject o, bool deep = true)
         {
             if (!started || hold > 0 || o is null || o.asset || o.destroyed) return;
-            foreach (var b in o.components.OfType<MonoBehaviour>().ToArray())
-            {
-                if (b.destroyed) continue;
-                if (!b.awoken && o.activeInHierarchy)
-                {
-                    b.awoken = true;
-                    Placeholders.Fill(b);
-                    Send(b, "Awake", null);
-                }
-                bool on = b.awoken && !b.destroyed && b.enabled && o.activeInHierarchy;
-                if (on != b.enabledSent)
-                {
-                    b.enabledSent = on;
-                    Send(b, on ? "OnEnable" : "OnDisable", null);
-                }
-            }
+            foreach (var b in o.components.OfType<MonoBehaviour>().ToArray()) Refresh(b);
             if (deep)
                 foreach (var child in o.transform.children.ToArray()) Refresh(child.gameObject);
+        }
+
+        // The same for one component alone, as when it is added or enabled.
+        internal static void Refresh(Component c)
+        {
+            var o = c.gameObject;
+            if (!started || hold > 0 || o.asset || o.destroyed || !(c is MonoBehaviour b) || b.destroyed) return;
+            if (!b.awoken && o.activeInHierarchy)
+            {
+                b.awoken = true;
+                Placeholders.Fill(b);
+                Send(b, "Awake", null);
+            }
+            bool on = b.awoken && !b.destroyed && b.enabled && o.activeInHierarchy;
+            if (on != b.enabledSent)
+            {
+                b.enabledSent = on;
+                Send(b, on ? "OnEnable" : "OnDisable", null);
+            }
         }
 
         internal static void QueueDestroy(Object o)

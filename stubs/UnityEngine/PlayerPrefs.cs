@@ -24,8 +24,9 @@ namespace UnityEngine
         internal static void Load()
         {
             values = new Dictionary<string, object>();
-            if (!File.Exists(FilePath)) return;
-            foreach (var p in JsonDocument.Parse(File.ReadAllText(FilePath)).RootElement.EnumerateObject())
+            var text = File.Exists(FilePath) ? File.ReadAllText(FilePath) : "";
+            if (string.IsNullOrWhiteSpace(text)) return;
+            foreach (var p in JsonDocument.Parse(text).RootElement.EnumerateObject())
                 values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : (object)p.Value.GetInt32();
         }
 
