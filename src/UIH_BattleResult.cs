@@ -300,9 +300,7 @@ public class UIH_BattleResult : BaseView
                 ShowResultGiftType(2); 
                 GameController._instance.mLogicScheduler.Schedule(() =>
                 {
-                    // Only the gem slot is passed to ShowGiftItem, so slot 8 gets its text here
-                    // but stays hidden.
-                    ShowGiftItem(2);
+                    ShowGiftItem(2, 8);
                 }, 0.8f, string.Empty);
                 giftItems[2].text = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount).ToString();
                 giftItems[8].text = giftInfo.rewardCount[1].ToString();

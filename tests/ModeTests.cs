@@ -111,18 +111,19 @@ public class ModeTests
     }
 
     // Tier by score (800/3000/8000/12000/15000), each plus the collected diamonds; props from tiers 3-5;
-    // gift 1's score starts the cooldown; inside the cooldown only diamonds are paid and the video is off.
+    // gift 1's score starts the cooldown; inside the cooldown only diamonds are paid and the video is off;
+    // the result panel shows a slot with its count for each thing paid.
     [Theory]
-    [InlineData(799, 0, false, 0, "", false)]
-    [InlineData(799, 3, false, 3, "", false)]
-    [InlineData(800, 2, false, 52, "", true)]
-    [InlineData(3000, 0, false, 100, "", true)]
-    [InlineData(8000, 1, false, 151, "1", true)]
-    [InlineData(12000, 0, false, 200, "33", true)]
-    [InlineData(15000, 0, false, 300, "0022", true)]
-    [InlineData(15000, 4, true, 4, "", true)]
-    [InlineData(15000, 0, true, 0, "", true)]
-    public void TreasureTierRule(int score, int diamonds, bool cooling, int gems, string props, bool awardAfter)
+    [InlineData(799, 0, false, 0, "", false, "")]
+    [InlineData(799, 3, false, 3, "", false, "Item0/Count: 3")]
+    [InlineData(800, 2, false, 52, "", true, "Item0/Count: 52")]
+    [InlineData(3000, 0, false, 100, "", true, "Item1/Count: 100")]
+    [InlineData(8000, 1, false, 151, "1", true, "Item2/Count: 151, Item8/Count: 1")]
+    [InlineData(12000, 0, false, 200, "33", true, "Item3/Count: 200, Item7/Count: 2")]
+    [InlineData(15000, 0, false, 300, "0022", true, "Item4/Count: 300, Item6/Count: 2, Item10/Count: 2")]
+    [InlineData(15000, 4, true, 4, "", true, "Item0/Count: 4")]
+    [InlineData(15000, 0, true, 0, "", true, "")]
+    public void TreasureTierRule(int score, int diamonds, bool cooling, int gems, string props, bool awardAfter, string slots)
     {
         Play p = new Play();
         p.Run(Treasure, "wait 1");
@@ -132,10 +133,11 @@ public class ModeTests
         Map.diamondCount = diamonds;
         GameController._instance.OpenUIH_BattleResult();
         PanelManager.instance.uIH_BattleResult.ShowH_BattleGift();
-        p.Run("wait 1");
+        string shown = p.Run("wait 1", "show " + Result + "Result/Gift");
         Assert.Equal(gems, mGameData.CurrentGems);
         Assert.Equal(props, string.Concat(mGameData.DBPropNums.Where(e => e.Value > 0).SelectMany(e => Enumerable.Repeat(e.Key, e.Value))));
         Assert.Equal(awardAfter, mGameData.isAward);
+        Assert.Equal(slots, string.Join(", ", shown.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(l => l.Substring((Result + "Result/Gift/").Length))));
         Assert.Equal(!cooling, PanelManager.instance.uIH_BattleResult.transform.Find("Result/TwoAwardButton").GetComponent<Button>().interactable);
     }
 
