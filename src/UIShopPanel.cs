@@ -97,6 +97,7 @@ public class UIShopPanel : BaseView {
 
         restorePurchase.onClick.AddListener(OnRestorePurchaseButtonClick);
         vedioButton.onClick.AddListener(OnShopVedioButtonClick);
+        transform.Find("BG/Hoodle/BoomEffectButton").GetComponent<Button>().onClick.AddListener(() => ShowShopOrBallPanel(2));
         _rect.onValueChanged.AddListener(delegate (Vector2 pos) {
             // Clamps the scroll so it never goes below 0.35 normalized height; 0 is the bottom, so
             // the lowest 35 percent of the content cannot be scrolled into view.

@@ -64,8 +64,7 @@ public class ShopTests
     public void BoomEffectIsBoughtThenPutInUse()
     {
         Play p = new Play();
-        p.Run(Balls);
-        PanelManager.instance.uIShopPanel.ShowShopOrBallPanel(2);
+        p.Run(Balls, "click Canvas/UIShopPlane/BG/Hoodle/BoomEffectButton");
         string effect1 = "click Canvas/UIShopPlane/BG/BoomEffect/Scroll View/Viewport/Content/#1/Background/Button";
         p.Run(effect1);
         Assert.False(mGameData.DBBoomPerfabs["1"]);
@@ -75,6 +74,9 @@ public class ShopTests
         Assert.True(mGameData.DBBoomPerfabs["1"]);
         Assert.Equal(0, mGameData.CurrentBoomEffectPerfab);
         p.Run(effect1);
+        Assert.Equal(1, mGameData.CurrentBoomEffectPerfab);
+        p.Run("quit");
+        p.Boot();
         Assert.Equal(1, mGameData.CurrentBoomEffectPerfab);
     }
 
