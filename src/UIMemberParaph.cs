@@ -239,24 +239,24 @@ public class UIMemberParaph : BaseView
 	{
 		if (index == 0) {
 			// Compares each field on its own, not as one moment: a year gap of exactly 1 passes
-			// only if month, day, hour, minute and second are all at least the current ones.
-			if ( _year - _uiMain.year >1) {
+			// only if the current month, day, hour, minute and second are all at least the saved ones.
+			if ( _uiMain.year - _year >1) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
-			} else if ( _year - _uiMain.year ==1 && _month>=_uiMain.mouth && _day>=_uiMain.day && _hour>=_uiMain.hour && _minute>=_uiMain.min &&_second>=_uiMain.sec) {
+			} else if ( _uiMain.year - _year ==1 && _uiMain.mouth>=_month && _uiMain.day>=_day && _uiMain.hour>=_hour && _uiMain.min>=_minute &&_uiMain.sec>=_second) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
 			}
 		} else if (index == 1) {
-			if ( _year - _uiMain.year >0) {
+			if ( _uiMain.year - _year >0) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
-			} else if (_year - _uiMain.year ==0 && _month>_uiMain.mouth ) {
+			} else if (_uiMain.year - _year ==0 && _uiMain.mouth>_month ) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
 			}
 		} else if (index == 2) {
-			if ( _year - _uiMain.year >0) {
+			if ( _uiMain.year - _year >0) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
-			} else if (_year - _uiMain.year ==0 && _month>_uiMain.mouth ) {
+			} else if (_uiMain.year - _year ==0 && _uiMain.mouth>_month ) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
-			}else if (_year - _uiMain.year ==0 && _month==_uiMain.mouth && _day-_uiMain.day >7 ) {
+			}else if (_uiMain.year - _year ==0 && _uiMain.mouth==_month && _uiMain.day-_day >7 ) {
 				UnityAdsAndAdmob.DiscoverSuscription ();
 			}
 		}

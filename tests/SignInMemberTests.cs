@@ -147,7 +147,15 @@ public class SignInMemberTests : IDisposable
         UnityEngine.Purchasing.Store.SetForTests(true);
         p.Run("click Canvas/UIMember/Buttons/Week", "wait 0.5");
         Assert.Equal("scription", mGameData.Paragraph);
-        server.Offset = TimeSpan.FromDays(-400);
+        p.Boot();
+        Assert.Contains("caculateTimeText: Rewards", p.Run("click Canvas/UIMain/TopPlane/BG/Member", "wait 0.5", "show Canvas/UIMember"));
+        server.Stop();
+        p.Boot();
+        p.Run("click Canvas/UIMain/TopPlane/BG/Member", "wait 0.5");
+        Assert.Equal("scription", mGameData.Paragraph);
+        server.Start(0);
+        Environment.SetEnvironmentVariable("TIME_SERVER_URL", server.Url);
+        server.Offset = TimeSpan.FromDays(8);
         p.Boot();
         p.Run("click Canvas/UIMain/TopPlane/BG/Member", "wait 0.5");
         Assert.Equal("", mGameData.Paragraph);
