@@ -80,9 +80,8 @@ public class BarCollider : PropBaseCollider
                 }
                 else
                 {
-                    // Column bars need an exact x match, so a block slightly off the column is
-                    // missed.
-                    if (transform.position.x == GameController._instance.mapRoot.BaseColliders[i].transform.position.x)
+                    // Column bars hit blocks whose x is within 0.1 of the bar.
+                    if (Mathf.Abs(transform.position.x - GameController._instance.mapRoot.BaseColliders[i].transform.position.x) <= 0.1f)
                     {
                         // Every matching block takes one damage, whatever the ball's attack.
                         GameController._instance.mapRoot.BaseColliders[i].OnRaycast(1);

@@ -128,7 +128,7 @@ public class BaseBall : MonoBehaviour
 
     public void DoubleBuff()
     {
-        Attack = 1;
+        Attack = 2;
         sprite.transform.localScale = Vector3.one * 0.33f;
         sprite.color = hightColor;
         IsHasDoubleBuff = true;
@@ -320,7 +320,7 @@ public class BaseBall : MonoBehaviour
                     // does not bounce back and forth on one line.
                     if (DirectionVec2 == Vector2.up || DirectionVec2 == Vector2.left)
                     {
-                        transform.localRotation = Quaternion.Euler(euler - new Vector3(0.2f, 0.2f, 0));
+                        transform.localRotation = Quaternion.Euler(euler - new Vector3(0, 0, 0.2f));
                         DirectionVec2 = transform.TransformDirection(Vector3.up);
                     }
                     else

@@ -70,7 +70,7 @@ public class MapRoot : MonoBehaviour
 
     //可生成砖块的数量
     public int diamondCount;
-    private int maxNum;
+    private int maxNum = 100;
     public GameObject QueueObj;
 
     public GameObject WallCollider;
@@ -1306,7 +1306,7 @@ public class MapRoot : MonoBehaviour
         }
         if (v2Pos.Count <= 0) return;
         // Three bars are placed; each call removes its cell from v2Pos, so they never overlap. If
-        // fewer than three cells are free, the later calls index an empty list.
+        // fewer than three cells are free, only that many are placed.
         OnRandomPropObj();
         OnRandomPropObj();
         OnRandomPropObj();
@@ -1314,6 +1314,7 @@ public class MapRoot : MonoBehaviour
 
     void OnRandomPropObj()
     {
+        if (v2Pos.Count <= 0) return;
         int rv2 = UnityEngine.Random.Range(0, v2Pos.Count);
         // Picks barColliders[0] or barColliders[1], so the array needs at least two entries.
         int lightnings = UnityEngine.Random.Range(0, 2);
@@ -1337,7 +1338,6 @@ public class MapRoot : MonoBehaviour
     public void OnPushingUp(CommonWorkFlow.Callback callback = null)
     {
         if (!mGameData.OnBattle) return;
-        pushOk = false;
         chunkList.Clear();
         // 当最顶层无砖块时，再执行推砖
         HideAnim();
@@ -1345,6 +1345,7 @@ public class MapRoot : MonoBehaviour
         // the list being ordered with the topmost cell last.
         if (_baseColliders[_baseColliders.Count - 1].transform.localPosition.y != 12)
         {
+            pushOk = false;
             for (int i = 0; i < _baseColliders.Count; i++)
             {
                 // Pos_y is updated at once, but the tween finishes after 0.25 s; the visibility
@@ -1532,16 +1533,15 @@ public class MapRoot : MonoBehaviour
     private void Show(int i)
     {
         int above = 0;
-        // Weighted pick: random is in [0, totalNum) and weights are summed until the sum reaches
-        // it. Because the test is >= rather than >, a roll of 0 picks entry Loop_0 even when its
-        // weight is 0.
+        // Weighted pick: random is in [0, totalNum) and weights are summed until the sum passes
+        // it, so each entry is picked in proportion to its weight.
         int random = UnityEngine.Random.Range(0, totalNum);
         for (int k = 0; k < mGameData.loopBattleDic.Count; k++)
         {
             above += mGameData.loopBattleDic["Loop_" + k].weight;
             // Entries are read by the key "Loop_" + k, so the dictionary keys must run from Loop_0
             // to Loop_(Count-1) with no gaps, or the lookup throws.
-            if (above >= random)
+            if (above > random)
             {
                 switch (mGameData.loopBattleDic["Loop_" + k].ID)
                 {
@@ -1555,9 +1555,8 @@ public class MapRoot : MonoBehaviour
                     case "启闭开":
                     case "启闭关":
                     case "炸弹砖块":
-                        // maxNum is never assigned in this class, so Range(0, maxNum) returns 0
-                        // when it is 0. The high-durability branch is then taken whenever the
-                        // "高耐久" threshold is 0 or more.
+                        // The roll is in [0, 100), so a "高耐久" value of 20 makes about one block in
+                        // five a high-durability one.
                         int rll = UnityEngine.Random.Range(0, maxNum);
                         int temp = 0;
                         if (rll <= mGameData.loopDurabilityDic["高耐久"])
@@ -1618,9 +1617,8 @@ public class MapRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Effects are reused through the static boomStack queue. A pooled effect is put back 2 seconds
-    /// after use, while a newly created one is queued at once, so with many bursts in one frame an
-    /// effect that is still playing can be dequeued and moved.
+    /// Effects are reused through the static boomStack queue. Every effect, pooled or newly
+    /// created, is put back 2 seconds after use, so one still playing is never moved.
     /// </summary>
     public void CreateBoom(Vector3 pos)
     {
@@ -1643,7 +1641,10 @@ public class MapRoot : MonoBehaviour
             boomffect = Instantiate(boomEffectPrefab, pos, Quaternion.identity);
             boomffect.transform.SetParent(boomEffectParent.transform);
             boomffect.SetActive(true);
-            boomStack.Enqueue(boomffect);
+            GameController._instance.mLogicScheduler.Schedule(() =>
+            {
+                boomStack.Enqueue(boomffect);
+            }, 2f, string.Empty);
         }
     }
 
@@ -1657,7 +1658,7 @@ public class MapRoot : MonoBehaviour
         if (pauseStatus)
         {
             timeC = DateTime.Now.Second;
-            min = DateTime.Now.Minute;
+            min = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
         }
         else
         {
@@ -1693,11 +1694,10 @@ public class MapRoot : MonoBehaviour
             {
                 return;
             }
-            // Only minute and second are compared, so the elapsed check wraps at the hour: pausing
-            // at 10:59:50 and resuming at 11:00:30 gives minute - min = -59, and a gap over an
-            // hour with the same minute reads as a few seconds.
+            // Minutes are counted from the start of the calendar, so the check holds across hours
+            // and days.
             int seconds = DateTime.Now.Second;
-            int minute = DateTime.Now.Minute;
+            int minute = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
             // Any resume in a later minute shows the ad; within the same minute the pause must
             // have lasted more than 5 seconds, e.g. paused at :10 and resumed at :16.
             if (minute - min > 0)

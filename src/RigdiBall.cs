@@ -138,7 +138,7 @@ public class RigdiBall : MonoBehaviour
 
     public void DoubleBuff()
     {
-        Attack = 1;
+        Attack = 2;
         sprite.transform.localScale = Vector3.one * 0.33f;
         sprite.color = hightColor;
         IsHasDoubleBuff = true;
@@ -258,11 +258,14 @@ public class RigdiBall : MonoBehaviour
                 // inside the block behind a merged collider.
                 _Pos.x = item.point.x - 0.005f * item.normal.x;
                 _Pos.y = item.point.y - 0.005f * item.normal.y;
-                colliderList.AddRange(Physics2D.OverlapCircleAll(_Pos, 0.03f, 1 << 9 | 1 << 13));
+                foreach (Collider2D hit in Physics2D.OverlapCircleAll(_Pos, 0.03f, 1 << 9 | 1 << 13))
+                {
+                    if (!colliderList.Contains(hit)) colliderList.Add(hit);
+                }
             }
             for (int i = 0; i < colliderList.Count; i++)
             {
-                // A block touched by more than one contact is hit once for each.
+                // A block touched by more than one contact is hit once.
                 colliderList[i].gameObject.SendMessage("OnRaycast", atk);
             }
         }

@@ -158,8 +158,7 @@ public class ShootGun : MonoBehaviour
     }
 
     public void ResetShoot(){
-		// Assumes Balllist holds at least initBallNum entries.
-		for (int i=0;i<initBallNum;i++){
+		for (int i=0;i<Balllist.Count;i++){
 			RigdiBall rb=Balllist[i].GetComponent<RigdiBall>();
 			rb.StopMoving();
 			isShooting=true;
@@ -444,6 +443,8 @@ public class ShootGun : MonoBehaviour
 
                 // Speed-up from the volley is undone before the next aim.
                 Time.timeScale = 1;
+                canPlusSpeed = false;
+                timer = 8;
                 // Resets the shared launch index so the next volley starts at ball 0.
                 i = 0;
                 for (int i = 0; i < AdditionNum; i++)

@@ -363,10 +363,9 @@ public class UIBattle : BaseView
 
     public void StartScrollButton()
     {
-        // The range is rebuilt only while the handle is off the midpoint of the current range.
-        // Once the handle rests at the centre, reopening keeps the old range even if sOrigin has
-        // moved.
-        if (scrollButton.value != (scrollButton.minValue + scrollButton.maxValue) / 2)
+        // The range is rebuilt while the handle is off the midpoint of the current range, or the
+        // range is no longer centred on sOrigin.
+        if (scrollButton.value != (scrollButton.minValue + scrollButton.maxValue) / 2 || scrollButton.minValue != mShootGun.sOrigin.x - 3f)
         {
             // The slider covers 3 units either side of the gun origin. With sOrigin.x at 1 the
             // range is -2 to 4 and the value starts at 1.
@@ -410,9 +409,7 @@ public class UIBattle : BaseView
     private void OnDropDownButtonClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");
-        // When none of prop "2" is owned, this button charges 300 gems. The Destroy button below
-        // charges 200 for the same action, and only this path shows 300 once the last prop is used
-        // up.
+        // When none of prop "2" is owned, this button charges 200 gems, as the Destroy button does.
         if (mGameData.DBPropNums["2"] != 0)
         {
             DataManager.CaculatingPropNum(2, 1);
@@ -423,7 +420,7 @@ public class UIBattle : BaseView
             if (mGameData.DBPropNums["2"] == 0)
             {
                 destroyImage.gameObject.SetActive(true);
-                destroyText.text = 300.ToString();
+                destroyText.text = 200.ToString();
             }
             else
             {
@@ -432,9 +429,9 @@ public class UIBattle : BaseView
         }
         else
         {
-            if (mGameData.CurrentGems >= 300)
+            if (mGameData.CurrentGems >= 200)
             {
-                mGameData.CurrentGems -= 300;
+                mGameData.CurrentGems -= 200;
                 GameController._instance.mapRoot.CleanAlayerOfChunk();
             }
             else
@@ -444,6 +441,7 @@ public class UIBattle : BaseView
                 mGameData.OnBattle = false;
                 Time.timeScale = 0;
                 GameController._instance.OpenUIShop();
+                PanelManager.instance.uIShopPanel.OpenShopInBattle();
             }
         }
     }
@@ -922,8 +920,8 @@ public class UIBattle : BaseView
                 }
             }
 
-            // This assumes at least one collider passed the filter. An empty list throws here.
-            if (colliders[colliders.Count - 1].transform.localPosition.y <= 11)
+            // With no collider passing the filter nothing happens.
+            if (colliders.Count > 0 && colliders[colliders.Count - 1].transform.localPosition.y <= 11)
             {
                 if (mGameData.DBPropNums["3"] != 0)
                 {

@@ -254,7 +254,7 @@ public class UIH_Battle : BaseView
         {
             // The countdown only runs while isAward is set, which ShowTimeText sets and the expiry
             // check below clears.
-            Timer += 0.01656651f;
+            Timer += Time.unscaledDeltaTime;
 
             // Each full 60 on Timer takes one minute off; when the minute drops below 0 it wraps
             // to 59 and an hour is taken off instead.
@@ -534,6 +534,8 @@ public class UIH_Battle : BaseView
                     layerParentRB2D.gravityScale=0;
                     layerCC2D = _LayerParent.AddComponent<CompositeCollider2D>();
                 }
+                GameController._instance.mapRoot._CheckCompositeCollider = _LayerParent.GetComponent<CheckCompositeCollider>();
+                if (GameController._instance.mapRoot._CheckCompositeCollider == null)
                     GameController._instance.mapRoot._CheckCompositeCollider = _LayerParent.AddComponent<CheckCompositeCollider>();
                 GameController._instance.mapRoot._CheckCompositeCollider.CheckChunkLiftState(GameController._instance.mapRoot._LiftChunk);
             }

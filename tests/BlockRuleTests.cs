@@ -75,6 +75,10 @@ public class BlockRuleTests
         p.Run("press 2 5", "release", "wait 1.5", "trigger " + BattleTests.Board + "#13", "trigger " + BattleTests.Board + "#13");
         Assert.Equal(13, p.Player.BallsInFlight().Count);
         Assert.Equal(2, p.Player.BallsInFlight().Count(b => b.IsHasDoubleBuff));
+        RigdiBall twin = p.Player.BallsInFlight().First(b => b.IsHasDoubleBuff);
+        ChunkCollider block = (ChunkCollider)At(0, 8);
+        Host.Collide(twin.gameObject, block.GetComponent<Collider2D>(), twin.transform.position, Vector2.left);
+        Assert.Equal(2, block.Score);
         p.Run("collide MapRoot/WallCollider/WallButtom", "wait 1.5");
         Assert.Equal(12, GameController._instance.mapRoot.shootGun.Balllist.Count);
         Assert.True(used.isDestory && !used.mSprite.enabled);
@@ -83,6 +87,16 @@ public class BlockRuleTests
         Assert.Equal(5, unused.Pos_y);
         used.InitProp(1);
         Assert.False(used.isDestory || used.HasUsed);
+    }
+
+    [Fact]
+    public void ColumnBarHitsTheBlocksOfItsColumn()
+    {
+        Play p = BattleTests.Start(5);
+        BaseCollider top = At(7, 9);
+        top.transform.position += new Vector3(0.0001f, 0, 0);
+        p.Run("press 2 5", "release", "wait 1.5", "trigger " + BattleTests.Board + "#12");
+        Assert.Equal(new[] { 1, 2 }, new[] { ((ChunkCollider)top).Score, ((ChunkCollider)At(5, 9)).Score });
     }
 
     [Fact]

@@ -34,6 +34,7 @@ public class ModeTests
         Assert.Contains("MapRoot/Quad/Level: TREASURE", p.Run(Treasure, "wait 1", "show MapRoot/Quad"));
         string screen = Volley(p);
         Assert.Contains("TitleScore: 800", screen);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(800f / mGameData.threeStar, PanelManager.instance.uIH_Battle.transform.Find("TopPlane/BG/StarScorll/Image/FillImage").GetComponent<Slider>().value);
         Assert.Contains(Result + "Result/CurretScore: 800", screen);
         Assert.Contains(Result + "Result/Gift/Item0/Count: 50", screen);
@@ -142,7 +143,7 @@ public class ModeTests
     }
 
     // Each of the 11 cells of a new top row picks a LoopWeight entry by weight (entry k is tile k-1,
-    // entry 0 is empty); blocks get CurrenNum x [1.3, 2) durability.
+    // entry 0 is empty); blocks get CurrenNum x [0.7, 1.2) durability, or x [1.3, 2) for about one in five.
     [Fact]
     public void LoopRowPickFollowsTheWeights()
     {
@@ -151,6 +152,7 @@ public class ModeTests
         Random.InitState(7);
         Transform parent = Map.levelBuilder.TileLevelParent.transform;
         Dictionary<string, int> counts = new Dictionary<string, int>();
+        int blocks = 0, high = 0;
         for (int row = 2; row <= 201; row++)
         {
             int before = parent.childCount;
@@ -161,17 +163,22 @@ public class ModeTests
                 Transform t = parent.GetChild(i);
                 Assert.Equal(12f, t.localPosition.y);
                 if (t.GetComponent<BaseCollider>() is ChunkCollider c)
-                    Assert.InRange(c.Score, (int)(row * 1.3f), (int)(row * 2f));
+                {
+                    Assert.InRange(c.Score, (int)(row * 0.7f), (int)(row * 2f));
+                    blocks++;
+                    if (c.Score > row * 1.2f) high++;
+                }
                 counts[t.name] = counts.GetValueOrDefault(t.name) + 1;
             }
         }
         // 2200 cells, 20 per unit of weight (LoopWeight.json, total 110). A roll r in [0, 110) takes the first entry
-        // whose running total reaches r, so the empty entry has one roll more and the last entry one less.
+        // whose running total passes r.
         var expected = new Dictionary<string, int> { { "Square", 800 }, { "Triangle1", 80 }, { "Triangle2", 80 }, { "Triangle3", 80 },
             { "Triangle4", 80 }, { "SwitchSquare", 60 }, { "SwitchSquare (1)", 60 }, { "BoomSquare", 60 }, { "AdditionSquare", 160 },
-            { "DoubleSquare", 60 }, { "HorizontalBar", 40 }, { "VerticalBar", 20 } };
+            { "DoubleSquare", 60 }, { "HorizontalBar", 40 }, { "VerticalBar", 40 } };
         Assert.Equal(expected.Keys.OrderBy(k => k), counts.Keys.OrderBy(k => k));
         Assert.All(expected, e => Assert.InRange(counts[e.Key], e.Value * 0.7, e.Value * 1.3));
-        Assert.InRange(2200 - counts.Values.Sum(), 620 * 0.85, 620 * 1.15);
+        Assert.InRange(2200 - counts.Values.Sum(), 600 * 0.85, 600 * 1.15);
+        Assert.InRange(high, blocks * 0.21 * 0.7, blocks * 0.21 * 1.3);
     }
 }

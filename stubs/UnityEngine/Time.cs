@@ -6,6 +6,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; internal set; } = 1 / 60f;
         public static float smoothDeltaTime => deltaTime;
+        public static float unscaledDeltaTime => 1 / 60f;
         public static int frameCount { get; internal set; }
     }
 }
