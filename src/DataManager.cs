@@ -56,12 +56,12 @@ public class DataManager : MonoBehaviour
         }
         else
         {
-            // A level with no entry yet gets one with 0 stars, not the stars just earned. The
-            // earned value is stored only once the entry already exists.
+            // A level with no entry yet gets one with the stars just earned.
             JsonObject importJo = new JsonObject();
             importJo.Add("ID", mGameData.currentLevel);
-            importJo.Add("ScoreStar", 0);
+            importJo.Add("ScoreStar", mGameData.successStars);
             mGameData.DBJdata.Add(string.Empty + mGameData.currentLevel, importJo);
+            _levelItems[mGameData.currentLevel - 1].starCount = mGameData.successStars;
         }
 
         // The entire table is serialised on every call, so each save also persists entries added

@@ -74,6 +74,7 @@ public class GameController : MonoBehaviour
 
         //... 战斗结算界面
         OpenUIH_BattleResult();
+        pm.CloseCurrentPanel();
         //... 打开战斗
         OpenUIBattle();
         OpenUIH_Battle();

@@ -38,8 +38,8 @@ public class MemberPanel : MonoBehaviour {
                 _uiMain.GainParaphTime(new CommonWorkFlow.Callback(() =>
                 {
                     CaluateTime();
-                    // Stores the claim date as year, mouth and day joined with no separator.
-                    mGameData.ParagraphTimeStr = _uiMain.year + "" + _uiMain.mouth + "" + _uiMain.day;
+                    // Stores the claim date as year, mouth and day joined by '/'.
+                    mGameData.ParagraphTimeStr = _uiMain.year + "/" + _uiMain.mouth + "/" + _uiMain.day;
                     DataManager.SavePlayerDataNormal();
                 }));
                 

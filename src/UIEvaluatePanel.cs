@@ -25,6 +25,7 @@ public class UIEvaluatePanel : BaseView
     Vector2 m_Text_DiamondImagePos; //钻石图片初始位置
     public Sprite diamond;
     private bool m_ButControl = false;
+    private int m_StarsCount;
     InitAdvertiseSize size;
     public override void OnEnter()
     {
@@ -64,8 +65,8 @@ public class UIEvaluatePanel : BaseView
         m_CloseBut.onClick.AddListener(() =>
         {
             UnityAdsAndAdmob.GameAnalyticsRememberForExtra("Evaluate_Event", "Click_Close");
-            // Closing without a choice is logged as zero stars.
-            UnityAdsAndAdmob.GameAnalyticsRememberForExtra("Evaluate_Event", "Star_" + 0);
+            // Closing logs the stars chosen, zero when none was chosen.
+            UnityAdsAndAdmob.GameAnalyticsRememberForExtra("Evaluate_Event", "Star_" + m_StarsCount);
             size = UnityAdsAndAdmob._ins._advertisementsSize;
             GameController._instance.pm.CloseCurrentPanel();
         });
@@ -116,6 +117,8 @@ public class UIEvaluatePanel : BaseView
     void ReStartStarsButton()
     {
         m_ButControl = true;
+        m_DelayClose = null;
+        m_StarsCount = 0;
         for (int i = 0; i < m_StarsArray.Length; i++)
         {
             m_StarsArray[i].m_StarsMask.gameObject.SetActive(false);
@@ -153,6 +156,7 @@ public class UIEvaluatePanel : BaseView
         // Drops any pending delayed close, so picking again within the two seconds restarts the
         // wait with the new rating.
         m_DelayClose = null;
+        m_StarsCount = index + 1;
 
         // Lights stars 0..index and clears the rest, so clicking star 3 (index 2) shows three lit
         // stars.

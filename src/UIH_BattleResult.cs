@@ -333,6 +333,11 @@ public class UIH_BattleResult : BaseView
                 ShowGiftItem(0);
                 giftItems[0].text = GameController._instance.mapRoot.diamondCount.ToString();
             }
+            else
+            {
+                ShowGiftItem(20, 20, 20);
+                ShowResultGiftType(5);
+            }
         }
         else
         {

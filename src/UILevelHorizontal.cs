@@ -131,10 +131,7 @@ public class UILevelHorizontal : MonoBehaviour
         // 1..level count.
         for (int i = 0; i < _ItemArray.Count; i++)
         {
-            if ((i+1) + currentRow * _Itemcount <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
-            {
-                _ItemArray[i]._LevelID = (i+1) + currentRow * _Itemcount;
-            }
+            _ItemArray[i]._LevelID = (i+1) + currentRow * _Itemcount;
 
             if (_ItemArray[i]._LevelID < 1 || _ItemArray[i]._LevelID > GameController._instance.mapRoot.levelBuilder.levelCount.Length)
             {
@@ -226,13 +223,13 @@ public class UILevelHorizontal : MonoBehaviour
                         _MainPlan._AllLevelItems[i].OnInit(mGameData.DBJdata.GetJsonObject(_MainPlan._AllLevelItems[i]._LevelID.ToString()).GetInt("ScoreStar"));
                     }
                 }
-                else
+                else if (!mGameData.DBJdata.ContainsKey(""+mGameData.currentLevel))
                 {
-                    // Otherwise an entry for the current level is added, copying its star value
-                    // from the existing data.
+                    // Otherwise an entry with no stars is added for the current level when it has
+                    // none.
                     SimpleJson.JsonObject jd2 = new SimpleJson.JsonObject();
                     jd2.Add("ID",mGameData.currentLevel);
-                    jd2.Add("ScoreStar", mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString()).GetInt("ScoreStar"));
+                    jd2.Add("ScoreStar", 0);
                     mGameData.DBJdata.Add(""+mGameData.currentLevel, jd2);
                 }
                 }

@@ -619,15 +619,15 @@ public class UIMain : BaseView
                 mGameData.CurrentGems += 400;
                 DataManager.AddPropNum(0, 1);
                 DataManager.AddPropNum(2, 1);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 350, 1, 1);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400, 1, 1);
                 break;
         }
         UpdateTotalStar();
         mGameData.isSign = true;
-        // The stamp is year, month and day joined with no separator, so 2024-1-15 becomes
-        // "2024115". OnCheckSign and ShowCheck compare against this exact string to decide whether
-        // today's reward is already taken.
-        mGameData.SignInTimer = year + "" + mouth + "" + day;
+        // The stamp is year, month and day joined by '/', so 2024-1-15 becomes "2024/1/15".
+        // OnCheckSign and ShowCheck compare against this exact string to decide whether today's
+        // reward is already taken.
+        mGameData.SignInTimer = year + "/" + mouth + "/" + day;
         // The counter runs 1 to 7 after a claim. A claim made at 7 wraps it to 1 instead of 8, so
         // CheckArray[CurrentSignInTimes - 1] below always marks the slot just claimed.
         if (mGameData.CurrentSignInTimes == 7)
@@ -681,7 +681,7 @@ public class UIMain : BaseView
     {
         if (!string.IsNullOrEmpty(mGameData.SignInTimer))
         {
-            if (mGameData.SignInTimer == year + "" + mouth + "" + day)
+            if (mGameData.SignInTimer == year + "/" + mouth + "/" + day)
             {
                 isCanAward = false;
             }
@@ -726,7 +726,7 @@ public class UIMain : BaseView
                 CheckArray[i].SetActive(false);
             }
         }
-        if (mGameData.SignInTimer == year + "" + mouth + "" + day)
+        if (mGameData.SignInTimer == year + "/" + mouth + "/" + day)
         {
             isCanAward = false;
         }
@@ -898,7 +898,7 @@ public class UIMain : BaseView
                 mGameData.CurrentGems += 400 * index;
                 DataManager.AddPropNum(0, index);
                 DataManager.AddPropNum(2, index);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 350 * index, index, index);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
                 break;
         }
         UpdateTotalStar();
@@ -907,7 +907,7 @@ public class UIMain : BaseView
         if (index == 2)
         {
             mGameData.isSign = true;
-            mGameData.SignInTimer = year + "" + mouth + "" + day;
+            mGameData.SignInTimer = year + "/" + mouth + "/" + day;
             if (mGameData.CurrentSignInTimes == 7)
             {
                 mGameData.CurrentSignInTimes = 1;
@@ -1011,7 +1011,7 @@ public class UIMain : BaseView
     public void ShowMemberPanel()
     {
         PanelManager.instance.uiMain._uiMemberParaph.UdaptePanel();
-        timeStr = year + "" + mouth + "" + day;
+        timeStr = year + "/" + mouth + "/" + day;
         // A different day from ParagraphTimeStr means the member reward can be collected. The same
         // day instead runs the member panel's time calculation.
         if (timeStr != mGameData.ParagraphTimeStr)

@@ -196,12 +196,12 @@ public class UISettlement : BaseView {
                     {
                         mGameData.awardBallLevel = mGameData.currentLevel;
                     }
-                    Sprite[] sprites = { addBallImage };
-                    int[] values = { 5 };
-                    GameController._instance.OpenUIAwardTip(1, sprites, values);
-                    mGameData.awardBallLevel = mGameData.currentLevel;
-                    mGameData.awardBallCount = 0;
                 }
+                Sprite[] sprites = { addBallImage };
+                int[] values = { 5 };
+                GameController._instance.OpenUIAwardTip(1, sprites, values);
+                mGameData.awardBallLevel = mGameData.currentLevel;
+                mGameData.awardBallCount = 0;
 
             }, null, 17);
         }
@@ -241,12 +241,12 @@ public class UISettlement : BaseView {
                         {
                             mGameData.awardBallLevel = mGameData.currentLevel;
                         }
-                        Sprite[] sprites = { addBallImage };
-                        int[] values = { 5 };
-                        GameController._instance.OpenUIAwardTip(1, sprites, values);
-                        mGameData.awardBallLevel = mGameData.currentLevel;
-                        mGameData.awardBallCount = 0;
                     }
+                    Sprite[] sprites = { addBallImage };
+                    int[] values = { 5 };
+                    GameController._instance.OpenUIAwardTip(1, sprites, values);
+                    mGameData.awardBallLevel = mGameData.currentLevel;
+                    mGameData.awardBallCount = 0;
                 }
             });
         }
@@ -962,6 +962,7 @@ public class UISettlement : BaseView {
     /// </summary>
     public void UpdaetSilder()
     {
+        int lastCount = mGameData.awardStarCount;
         if (currentStarCount == 0)
         {
             mGameData.awardStarCount++;
@@ -985,9 +986,9 @@ public class UISettlement : BaseView {
             }
         }
 
-        // Milestone rewards are keyed on exact equality, so each fires once as the counter passes
-        // through 30 and then 60.
-        if (mGameData.awardStarCount == 30)
+        // Milestone rewards are keyed on exact equality and paid only by the step that moved the
+        // counter, so each fires once as the counter passes through 30 and then 60.
+        if (mGameData.awardStarCount == 30 && lastCount != 30)
         {
             mGameData.CurrentGems += 50;
             Sprite[] sprites = { diamond };
@@ -997,7 +998,7 @@ public class UISettlement : BaseView {
             mGameData.isPlayAdForSettlement = true;
             GameController._instance.OpenUIAwardTip(1, sprites, values);
         }
-        if (mGameData.awardStarCount == 60)
+        if (mGameData.awardStarCount == 60 && lastCount != 60)
         {
             mGameData.CurrentGems += 100;
             Sprite[] sprites = { diamond };

@@ -225,7 +225,7 @@ public class LoopBattle
 /// </summary>
 public class TimeCountDown : MonoBehaviour
 {
-    float Timer;
+    static float Timer;
     public static int hour,minute,second;
     public static string secondStr, minutesstr, hoursstr;
     public static bool requestTime;
@@ -238,8 +238,8 @@ public class TimeCountDown : MonoBehaviour
         if (mGameData.mGameModel != GameModel.UILevel) return;
         if (requestTime)
         {
-            // Timer is not reset by InitTime, so a restarted countdown begins from whatever
-            // fraction of a minute was left over from the last run.
+            // InitTime sets Timer to the clock's second, so the countdown starts from the seconds
+            // left in the current minute.
             Timer += Time.deltaTime;
             // The minute drops only after Timer passes 60. While Timer is between 59 and 60 the
             // seconds already read "00", so the display holds hh:mm:00 for up to a second before
@@ -254,9 +254,8 @@ public class TimeCountDown : MonoBehaviour
                     minute = 59;
                 }
             }
-            // The seconds shown come from Timer, not from the second field set by InitTime. They
-            // count 59 down to 00 within each minute. For example, Timer 12.7 shows 59 - 12 = 47,
-            // so "47".
+            // The seconds shown come from Timer and count 59 down to 00 within each minute. For
+            // example, Timer 12.7 shows 59 - 12 = 47, so "47".
             secondStr = (59 - (int)Timer) <= 9 ? "0" + (59 - (int)Timer) : (59 - (int)Timer).ToString() ;
             minutesstr = minute <= 9 ? "0" + minute : minute.ToString();
             hoursstr = hour <= 9 ? "0" + hour : hour.ToString();
@@ -280,6 +279,7 @@ public class TimeCountDown : MonoBehaviour
         hour = (23 - _hour);
         minute = (59 - _minute);
         second = (59 - _second);
+        Timer = _second;
     }
     public static void CloseTime()
     {

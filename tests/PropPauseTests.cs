@@ -58,7 +58,7 @@ public class PropPauseTests
         Assert.Equal(new[] { 7, 7, 7 }, Rows);
         mGameData.CurrentGems = 300;
         p.Run("press 2 2", "release", "wait 0.2", "click Canvas/UIBattle/BottomPlane/BG/DropDown/Destroy");
-        Assert.Equal(0, mGameData.CurrentGems);
+        Assert.Equal(100, mGameData.CurrentGems);
         Assert.Empty(Rows);
     }
 
@@ -107,6 +107,21 @@ public class PropPauseTests
         Assert.True(ShopOpen);
         p.Run("click Canvas/UIShopPlane/CloseButton");
         Assert.True(mGameData.OnBattle);
+    }
+
+    // The fine-aim slider spans 3 either side of the gun, wherever the last round left it.
+    [Fact]
+    public void FineAimSliderFollowsTheGun()
+    {
+        Play p = Start();
+        UnityEngine.UI.Slider slider = PanelManager.instance.uiBattle.scrollButton;
+        p.Run("click Canvas/UIBattle/BottomPlane/BG/BottomProp/MoveCtrlButton");
+        Assert.Equal(Map.shootGun.sOrigin.x - 3f, slider.minValue);
+        p.Run("click Canvas/UIBattle/BottomPlane/BG/MovngCtrl/MoveCtrlExitButton", "press 2 5", "release", "wait 1.5");
+        foreach (RigdiBall ball in p.Player.BallsInFlight()) ball.transform.position = new Vector3(0.5f, 3f, 0);
+        p.Run("collide MapRoot/WallCollider/WallButtom", "wait 1.5", "click Canvas/UIBattle/BottomPlane/BG/BottomProp/MoveCtrlButton");
+        Assert.Equal(0.5f, Map.shootGun.sOrigin.x);
+        Assert.Equal(new[] { -2.5f, 0.5f, 3.5f }, new[] { slider.minValue, slider.value, slider.maxValue });
     }
 
     [Fact]
@@ -192,20 +207,33 @@ public class PropPauseTests
         Assert.Equal(stars, mGameData.successStars);
         Assert.Equal(stars, PanelManager.instance.uiSettlement.star.Count(s => s.activeSelf));
         Assert.Equal(stars, mGameData.awardStarCount);
+        if (stars == 0)
+        {
+            p.Run("click Canvas/UISettlement/SuccessPlane/Home", "click Canvas/UISettlement/dialog/BG/Sure", "wait 1");
+            Assert.True(PanelManager.instance.uiMain.gameObject.activeInHierarchy);
+        }
     }
 
-    // The milestone counter pays 50 gems on reaching 30 and 100 on reaching 60, then starts again at 1.
+    // The milestone counter pays 50 gems on reaching 30 and 100 on reaching 60, then starts again at 1;
+    // a replay that does not beat the stored stars moves it not and pays nothing.
     [Theory]
-    [InlineData(29, 50, 32)]
-    [InlineData(58, 100, 1)]
-    public void StarMilestonesPayGems(int count, int pay, int after)
+    [InlineData(29, 50, 32, false)]
+    [InlineData(58, 100, 1, false)]
+    [InlineData(30, 0, 30, true)]
+    public void StarMilestonesPayGems(int count, int pay, int after, bool replay)
     {
-        Play p = Start();
+        Play p = new Play();
+        if (replay)
+        {
+            PlayerPrefs.SetString("JdataStar", "{\"1\":{\"ID\":1,\"ScoreStar\":3}}");
+            p.Boot();
+        }
+        p.Run(Level1, "wait 1", Ok, "wait 1");
         mGameData.awardStarCount = count;
         mGameData.DBPropNums["0"] = 1;
         int gems = mGameData.CurrentGems;
         p.Run("click " + Props + "Earthquake", "wait 3");
-        Assert.Equal(gems + pay + Map.diamondCount, mGameData.CurrentGems);
+        Assert.Equal(gems + pay + (replay ? 0 : Map.diamondCount), mGameData.CurrentGems);
         Assert.Equal(after, mGameData.awardStarCount);
     }
 }

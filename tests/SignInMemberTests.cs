@@ -33,7 +33,7 @@ public class SignInMemberTests : IDisposable
     static string Today(int days = 0)
     {
         DateTime d = DateTime.UtcNow.AddDays(days);
-        return d.Year + "" + d.Month + "" + d.Day;
+        return d.Year + "/" + d.Month + "/" + d.Day;
     }
 
     Play Day(Play p, int day)
@@ -199,6 +199,11 @@ public class SignInMemberTests : IDisposable
         Assert.False(Active(p, "Canvas/UIEvaluatePanel/GoTo"));
         p.Run("wait 0.6");
         Assert.False(Active(p, "Canvas/UIEvaluatePanel"));
+        FirstClear(p, 9);
+        p.Run("click Canvas/UIEvaluatePanel/Stars/1/m_StarsButton", "click Canvas/UIEvaluatePanel/Close");
+        GameController._instance.OpenUIEvaluatePanel();
+        p.Run("wait 2.1");
+        Assert.True(Active(p, "Canvas/UIEvaluatePanel"));
     }
 
     [Fact]
