@@ -1556,8 +1556,9 @@ public class MapRoot : MonoBehaviour
                     case "启闭关":
                     case "炸弹砖块":
                         // The roll is in [0, 100), so a "高耐久" value of 20 makes about one block in
-                        // five a high-durability one.
-                        int rll = UnityEngine.Random.Range(0, maxNum);
+                        // five a high-durability one. The first row rolls 0: a normal block there
+                        // would truncate to 0 hits.
+                        int rll = UnityEngine.Random.Range(0, CurrenNum > 1 ? maxNum : 0);
                         int temp = 0;
                         if (rll <= mGameData.loopDurabilityDic["高耐久"])
                         {

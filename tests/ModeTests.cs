@@ -83,10 +83,11 @@ public class ModeTests
     public void EndlessAddsABallAndARowEachRoundUntilABlockLands()
     {
         Play p = new Play();
-        Random.InitState(1);
+        Random.InitState(2);
         p.Run(Loop, "wait 1", LoopOk, "wait 1");
         Assert.Single(Map.shootGun.Balllist);
         Assert.All(Map._baseColliders, c => Assert.Equal(12, c.Pos_y));
+        Assert.All(Map._baseColliders.OfType<ChunkCollider>(), c => Assert.InRange(c.Score, 1, 2));
         Round(p, true);
         Assert.Equal(2, Map.shootGun.Balllist.Count);
         Assert.Contains("TitleScore: 1", p.Run("show Canvas/UILoopBattle"));
