@@ -1315,14 +1315,14 @@ public class MapRoot : MonoBehaviour
     void OnRandomPropObj()
     {
         if (v2Pos.Count <= 0) return;
-        int rv2 = UnityEngine.Random.Range(0, v2Pos.Count);
+        int cellIndex = UnityEngine.Random.Range(0, v2Pos.Count);
         // Picks barColliders[0] or barColliders[1], so the array needs at least two entries.
-        int lightnings = UnityEngine.Random.Range(0, 2);
-        GameObject tempObj = Instantiate(barColliders[lightnings], Vector2.zero, Quaternion.identity);
+        int barIndex = UnityEngine.Random.Range(0, 2);
+        GameObject tempObj = Instantiate(barColliders[barIndex], Vector2.zero, Quaternion.identity);
         tempObj.transform.SetParent(_tileLevelTran, true);
-        tempObj.transform.localPosition = v2Pos[rv2];
+        tempObj.transform.localPosition = v2Pos[cellIndex];
         tempObj.transform.localScale = Vector3.one * 0.5f;
-        v2Pos.RemoveAt(rv2);
+        v2Pos.RemoveAt(cellIndex);
         _tempPropBaseList.Add(tempObj);
     }
 
@@ -1558,23 +1558,23 @@ public class MapRoot : MonoBehaviour
                         // The roll is in [0, 100), so a "高耐久" value of 20 makes about one block in
                         // five a high-durability one. The first row rolls 0: a normal block there
                         // would truncate to 0 hits.
-                        int rll = UnityEngine.Random.Range(0, CurrenNum > 1 ? maxNum : 0);
-                        int temp = 0;
-                        if (rll <= mGameData.loopDurabilityDic["高耐久"])
+                        int roll = UnityEngine.Random.Range(0, CurrenNum > 1 ? maxNum : 0);
+                        int durability = 0;
+                        if (roll <= mGameData.loopDurabilityDic["高耐久"])
                         {
                             // Block durability scales with the round counter; for example, at
                             // CurrenNum 10 a high-durability block gets 13 to 19 and a normal one
                             // gets 7 to 11, after truncation to an int.
-                            temp = (int)(CurrenNum * UnityEngine.Random.Range(1.3f, 2f));
+                            durability = (int)(CurrenNum * UnityEngine.Random.Range(1.3f, 2f));
                         }
                         else
                         {
-                            temp = (int)(CurrenNum * UnityEngine.Random.Range(0.7f, 1.2f));
+                            durability = (int)(CurrenNum * UnityEngine.Random.Range(0.7f, 1.2f));
                         }
                         // The tile index is k - 1, so Loop_0 must be an entry that creates nothing
                         // (the empty case). A spawning entry at k = 0 would index _tiles[-1].
                         GameObject tempObj = Instantiate(_tiles[k - 1].gameObject, new Vector3(i, 12, 0), _tiles[k - 1].transform.rotation) as GameObject;
-                        tempObj.GetComponent<ChunkCollider>().initChunk(temp);
+                        tempObj.GetComponent<ChunkCollider>().initChunk(durability);
                         tempObj.name = _tiles[k - 1].name;
                         tempObj.transform.SetParent(parent, false);
 

@@ -110,7 +110,7 @@ public class ShootGun : MonoBehaviour
         ballNum = Balllist.Count;
         isShooting = false;
         isUpPress = false;
-        i = 0;
+        launchIndex = 0;
         mGameData.dropPoint = mGameData.Origin;
         // Needs at least one ball; with zero balls this index throws.
         Origin = Balllist[0].transform.position;
@@ -446,7 +446,7 @@ public class ShootGun : MonoBehaviour
                 canPlusSpeed = false;
                 timer = 8;
                 // Resets the shared launch index so the next volley starts at ball 0.
-                i = 0;
+                launchIndex = 0;
                 for (int i = 0; i < AdditionNum; i++)
                 {
                     AddBall();
@@ -545,31 +545,31 @@ public class ShootGun : MonoBehaviour
             if (!GameController._instance.mapRoot._IsDie)
             {
                 ballTime += Time.smoothDeltaTime;
-                // Balls leave one at a time, at least 0.05 s apart; i is the shared index into
+                // Balls leave one at a time, at least 0.05 s apart; launchIndex is the shared index into
                 // Balllist.
                 if (!isCollectBall && ballTime > 0.05f)
                 {
-                    RigdiBall rb = Balllist[i];
-                    rb.ID = i;
+                    RigdiBall rb = Balllist[launchIndex];
+                    rb.ID = launchIndex;
                     rb.SetDirectionVec2(DirectionVec2);
                     rb.Moving();
                     rb.SetMove2placement(false);
                     ballTime = 0;
-                    i++;
+                    launchIndex++;
                 }
 
                 // All balls launched: stop firing and rewind the index.
-                if(i == Balllist.Count)
+                if(launchIndex == Balllist.Count)
                 {
                     isUpPress = false;
-                    i = 0;
+                    launchIndex = 0;
                 }
             }
         }
     }
     private float ballTime;
 
-    int i;
+    int launchIndex;
     #region 按钮事件
     private void Press(Vector3 posPress)
     {

@@ -171,7 +171,7 @@ public class UIH_BattleResult : BaseView
     /// Hides all gift icons, then shows the item slots whose index matches one of the three
     /// arguments. The default 20 matches no slot, so unused arguments show nothing.
     /// </summary>
-    private void ShowGiftItem(int num1 = 20, int num2 = 20, int num3 = 20)
+    private void ShowGiftItem(int slot1 = 20, int slot2 = 20, int slot3 = 20)
     {
         for (int i = 0; i < giftType.Length; i++)
         {
@@ -179,7 +179,7 @@ public class UIH_BattleResult : BaseView
         }
         for (int i = 0; i < giftItems.Length; i++)
         {
-            if (i == num1 || i == num2 || i == num3)
+            if (i == slot1 || i == slot2 || i == slot3)
             {
                 giftItems[i].transform.parent.gameObject.SetActive(true);
             }
@@ -411,10 +411,10 @@ public class UIH_BattleResult : BaseView
                 // from 60 to 120.
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
                 float endInt = diamondCount;
-                float nextText = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[4].text = nextText.ToString();
+                    giftItems[4].text = shownValue.ToString();
                 });
                 // Item counts show multiplied, but the item grants just above add the base count
                 // once more.
@@ -430,10 +430,10 @@ public class UIH_BattleResult : BaseView
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
                 float endInt = diamondCount;
-                float nextText = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[3].text = nextText.ToString();
+                    giftItems[3].text = shownValue.ToString();
                 });
                 giftItems[7].text = (giftInfo.rewardCount[1] * AwardCount).ToString();
             }
@@ -446,10 +446,10 @@ public class UIH_BattleResult : BaseView
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
                 float endInt = diamondCount;
-                float nextText = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[2].text = nextText.ToString();
+                    giftItems[2].text = shownValue.ToString();
                 });
                 giftItems[8].text = (giftInfo.rewardCount[1] * AwardCount).ToString();
             }
@@ -461,10 +461,10 @@ public class UIH_BattleResult : BaseView
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
                 float endInt = diamondCount;
-                float nextText = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[1].text = nextText.ToString();
+                    giftItems[1].text = shownValue.ToString();
                 });
             }
             else if (mGameData.CurrentScore >= 800)
@@ -475,10 +475,10 @@ public class UIH_BattleResult : BaseView
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
                 float endInt = diamondCount;
-                float nextText = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[0].text = nextText.ToString();
+                    giftItems[0].text = shownValue.ToString();
                 });
             }
             else if (GameController._instance.mapRoot.diamondCount > 0)
@@ -488,10 +488,10 @@ public class UIH_BattleResult : BaseView
 
                 diamondCount = GameController._instance.mapRoot.diamondCount * AwardCount;
                 float endInt = diamondCount;
-                float nextText = GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => nextText, x => nextText = x, endInt, 1.5f).OnUpdate(() =>
+                float shownValue = GameController._instance.mapRoot.diamondCount;
+                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
                 {
-                    giftItems[0].text = nextText.ToString();
+                    giftItems[0].text = shownValue.ToString();
                 });
             }
         }

@@ -816,10 +816,10 @@ public class UIMain : BaseView
         // The flag is cleared just above, so both checks below pass. Both the extra video and the
         // reward video are requested on one click.
         mGameData.isPlayVedio = false;
-        int temp = 0;
+        int signInTimes = 0;
         // Captures the counter before any callback runs. A normal claim may advance it while the
         // video plays.
-        temp = mGameData.CurrentSignInTimes;
+        signInTimes = mGameData.CurrentSignInTimes;
         if (!mGameData.isPlayVedio)
         {
             SignVedioButton.interactable = false;
@@ -828,18 +828,18 @@ public class UIMain : BaseView
             checkImage.material.EnableKeyword("IMAGE_GREY_ON");
             UnityAdsAndAdmob._ins.ShowExtraVedio(() =>
             {
-                // If today's claim was already made, the counter has moved on, so temp - 1
-                // re-grants that day once (index 1). Together with the normal claim this makes it
-                // double. Otherwise index 2 grants the doubled amount here, and CheckVedio records
+                // If today's claim was already made, the counter has moved on, so signInTimes - 1
+                // re-grants that day once (multiple 1). Together with the normal claim this makes it
+                // double. Otherwise multiple 2 grants the doubled amount here, and CheckVedio records
                 // the sign-in itself.
                 if (mGameData.isSign)
                 {
-                    CheckVedio(temp - 1, 1);
-                    Debug.LogError(temp - 1);
+                    CheckVedio(signInTimes - 1, 1);
+                    Debug.LogError(signInTimes - 1);
                 }
                 else
                 {
-                    CheckVedio(temp, 2);
+                    CheckVedio(signInTimes, 2);
                 }
             }, null, 19);
         }
@@ -851,11 +851,11 @@ public class UIMain : BaseView
                 {
                     if (mGameData.isSign)
                     {
-                        CheckVedio(temp - 1, 1);
+                        CheckVedio(signInTimes - 1, 1);
                     }
                     else
                     {
-                        CheckVedio(temp, 2);
+                        CheckVedio(signInTimes, 2);
                     }
                     CheckButton.interactable = false;
                     SignVedioButton.interactable = false;
@@ -866,45 +866,45 @@ public class UIMain : BaseView
         }
     }
 
-    private void CheckVedio(int temp, int index)
+    private void CheckVedio(int signInTimes, int multiple)
     {
-        switch (temp % 7)
+        switch (signInTimes % 7)
         {
             case 0:
-                mGameData.CurrentGems += 50 * index;
-                OnInOneSingTips(1, ItemSprite[0], 50 * index);
+                mGameData.CurrentGems += 50 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 50 * multiple);
                 break;
             case 1:
-                DataManager.AddPropNum(0, index);
-                OnInOneSingTips(1, ItemSprite[1], index);
+                DataManager.AddPropNum(0, multiple);
+                OnInOneSingTips(1, ItemSprite[1], multiple);
                 break;
             case 2:
-                DataManager.AddPropNum(3, 2 * index);
-                OnInOneSingTips(1, ItemSprite[4], 2 * index);
+                DataManager.AddPropNum(3, 2 * multiple);
+                OnInOneSingTips(1, ItemSprite[4], 2 * multiple);
                 break;
             case 3:
-                mGameData.CurrentGems += 250 * index;
-                OnInOneSingTips(1, ItemSprite[0], 250 * index);
+                mGameData.CurrentGems += 250 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 250 * multiple);
                 break;
             case 4:
-                DataManager.AddPropNum(1, 3 * index);
-                OnInOneSingTips(1, ItemSprite[3], 3 * index);
+                DataManager.AddPropNum(1, 3 * multiple);
+                OnInOneSingTips(1, ItemSprite[3], 3 * multiple);
                 break;
             case 5:
-                mGameData.CurrentGems += 350 * index;
-                OnInOneSingTips(1, ItemSprite[0], 350 * index);
+                mGameData.CurrentGems += 350 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 350 * multiple);
                 break;
             case 6:
-                mGameData.CurrentGems += 400 * index;
-                DataManager.AddPropNum(0, index);
-                DataManager.AddPropNum(2, index);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
+                mGameData.CurrentGems += 400 * multiple;
+                DataManager.AddPropNum(0, multiple);
+                DataManager.AddPropNum(2, multiple);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * multiple, multiple, multiple);
                 break;
         }
         UpdateTotalStar();
-        // Only the doubled path (index 2) counts as today's sign-in. The single top-up for an
+        // Only the doubled path (multiple 2) counts as today's sign-in. The single top-up for an
         // already signed day must not advance the cycle again.
-        if (index == 2)
+        if (multiple == 2)
         {
             mGameData.isSign = true;
             mGameData.SignInTimer = year + "/" + mouth + "/" + day;

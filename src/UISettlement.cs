@@ -971,15 +971,15 @@ public class UISettlement : BaseView {
         {
             // The difference between the new result and the running best decides whether this step
             // adds to awardStarCount.
-            float temp = (mGameData.successStars - currentStarCount);
-            if (temp == 1)
+            float starDifference = (mGameData.successStars - currentStarCount);
+            if (starDifference == 1)
             {
                 mGameData.awardStarCount++;
                 // Once the running best reaches successStars, the difference becomes 0, so later
                 // calls in the same result add nothing.
                 currentStarCount = (int)mGameData.successStars;
             }
-            else if (temp == 2)
+            else if (starDifference == 2)
             {
                 mGameData.awardStarCount++;
                 currentStarCount++;
