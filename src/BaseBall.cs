@@ -253,7 +253,6 @@ public class BaseBall : MonoBehaviour
                         // the round; later balls reuse it.
                         if (mGameData.hasDropPoint)
                         {
-                            float x = hit2d.point.x + GameController._instance.mapRoot.transform.position.x;
                             mGameData.dropPoint = new Vector2(Mathf.Clamp(hit2d.point.x, 0, 2.6f + GameController._instance.mapRoot.transform.position.x), Mathf.Clamp(hit2d.point.y, 0, 1f));
                             mGameData.hasDropPoint = false;
                         }
@@ -293,7 +292,6 @@ public class BaseBall : MonoBehaviour
                 {
                     if (mGameData.hasDropPoint)
                     {
-                        float x = hit2d.point.x + GameController._instance.mapRoot.transform.position.x;
                         mGameData.dropPoint = new Vector2(Mathf.Clamp(hit2d.point.x, 0, 2.6f + GameController._instance.mapRoot.transform.position.x), Mathf.Clamp(hit2d.point.y, 0, 1f));
                         mGameData.hasDropPoint = false;
                     }
@@ -302,7 +300,6 @@ public class BaseBall : MonoBehaviour
                 else
                 {
                     //四边反射
-                    var srcVec2 = DirectionVec2;
                     //射线反射计算
                     var vec2Incident = new Vector2(Origin.x, Origin.y);
                     var vec2HitPoint = new Vector2(hit2d.point.x, hit2d.point.y);

@@ -99,8 +99,7 @@ public class DataManager : MonoBehaviour
             // entries added since the last save survive a reload of the level view.
             if (mGameData.DBJdata == null)
             {
-                JsonObject Djdata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
-                mGameData.DBJdata = Djdata;
+                mGameData.DBJdata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
             }
 
             TotalStar = 0;
@@ -351,8 +350,7 @@ public class DataManager : MonoBehaviour
             mGameData.isNewplayer = false;
             // Fields whose key is missing from an older save keep their current in-memory values,
             // because each one is only assigned when its key is present.
-            JsonObject Ddata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("PlayerData"));
-            mGameData.DBPlayerData = Ddata;
+            mGameData.DBPlayerData = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("PlayerData"));
 
             #region psickPlay
 
@@ -592,8 +590,7 @@ public class DataManager : MonoBehaviour
         TextAsset textAsset = Resources.Load<TextAsset>("config/Language");
         JsonObject JOT = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(textAsset.text);
 
-        JsonObject JOT_EN = JOT.GetJsonObject("EN");
-        JsonObject JO = JOT_EN;
+        JsonObject JO = JOT.GetJsonObject("EN");
         mGameData.languagesENDic.Add("Language", JO.GetString("Language"));
         mGameData.languagesENDic.Add("SignName", JO.GetString("SignName"));
         mGameData.languagesENDic.Add("SignIn", JO.GetString("SignIn"));
@@ -675,8 +672,7 @@ public class DataManager : MonoBehaviour
         mGameData.languagesENDic.Add("NextLevel", JO.GetString("NextLevel"));
 
         // Same keys in the same order as the English block above.
-        JsonObject JOT_CN = JOT.GetJsonObject("CN");
-        JO = JOT_CN;
+        JO = JOT.GetJsonObject("CN");
         mGameData.languagesCNDic.Add("Language", JO.GetString("Language"));
         mGameData.languagesCNDic.Add("SignName", JO.GetString("SignName"));
         mGameData.languagesCNDic.Add("SignIn", JO.GetString("SignIn"));

@@ -285,7 +285,6 @@ public class RigdiBall : MonoBehaviour
                 {
                     if (mGameData.hasDropPoint)
                     {
-                        float x = other.contacts[0].point.x + GameController._instance.mapRoot.transform.position.x;
                         mGameData.dropPoint = new Vector2(Mathf.Clamp(other.contacts[0].point.x, 0, 2.6f + GameController._instance.mapRoot.transform.position.x), Mathf.Clamp(other.contacts[0].point.y, 0, 1f));
                         mGameData.hasDropPoint = false;
                     }

@@ -410,9 +410,8 @@ public class UIH_BattleResult : BaseView
                 // With gift gems 50 and 10 collected diamonds at AwardCount 2, the text animates
                 // from 60 to 120.
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[4].text = shownValue.ToString();
                 });
@@ -429,9 +428,8 @@ public class UIH_BattleResult : BaseView
                 DataManager.AddPropNum(giftInfo.rewardID[1], giftInfo.rewardCount[1]);
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[3].text = shownValue.ToString();
                 });
@@ -445,9 +443,8 @@ public class UIH_BattleResult : BaseView
                 DataManager.AddPropNum(giftInfo.rewardID[1], giftInfo.rewardCount[1]);
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[2].text = shownValue.ToString();
                 });
@@ -460,9 +457,8 @@ public class UIH_BattleResult : BaseView
                 mGameData.CurrentGems += giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[1].text = shownValue.ToString();
                 });
@@ -474,9 +470,8 @@ public class UIH_BattleResult : BaseView
                 mGameData.CurrentGems += giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
 
                 diamondCount = (giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount) * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[0].text = shownValue.ToString();
                 });
@@ -487,9 +482,8 @@ public class UIH_BattleResult : BaseView
                 mGameData.CurrentGems += GameController._instance.mapRoot.diamondCount;
 
                 diamondCount = GameController._instance.mapRoot.diamondCount * AwardCount;
-                float endInt = diamondCount;
                 float shownValue = GameController._instance.mapRoot.diamondCount;
-                DOTween.To(() => shownValue, x => shownValue = x, endInt, 1.5f).OnUpdate(() =>
+                DOTween.To(() => shownValue, x => shownValue = x, diamondCount, 1.5f).OnUpdate(() =>
                 {
                     giftItems[0].text = shownValue.ToString();
                 });

@@ -209,8 +209,7 @@ public class UILevelHorizontal : MonoBehaviour
                 // The save is parsed only when no star data is in memory yet.
                 if (mGameData.DBJdata == null)
                 {
-                SimpleJson.JsonObject jd = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(PlayerPrefs.GetString("JdataStar"));
-                    mGameData.DBJdata = jd;
+                    mGameData.DBJdata = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(PlayerPrefs.GetString("JdataStar"));
                 }
                 for (int i = 0; i < _MainPlan._AllLevelItems.Count; i++)
                 {

@@ -63,7 +63,7 @@ public class UISettlement : BaseView {
     public GameObject failLoading;
     private bool gameResult = false;
 
-    static int currentDown = new int();
+    static int currentDown;
     public bool isResult;
 
     public override void OnEnter()
@@ -977,7 +977,7 @@ public class UISettlement : BaseView {
                 mGameData.awardStarCount++;
                 // Once the running best reaches successStars, the difference becomes 0, so later
                 // calls in the same result add nothing.
-                currentStarCount = (int)mGameData.successStars;
+                currentStarCount = mGameData.successStars;
             }
             else if (starDifference == 2)
             {
